@@ -67,6 +67,7 @@ public class MenuHandler : SingeltonBase<MenuHandler>
     {
         if (Input.GetKeyDown(KeyCode.Escape))
         {
+            BackButtonHandling();
         }
     }
 

@@ -152,7 +152,7 @@ public class PauseMenuEventListner : MonoBehaviour {
 		if (Constants.GameMode == Constants.GAME_MODE.MISSION)
 		{
 			SingeltonBase<MissionManager>.Instance.Missions[SingeltonBase<MissionManager>.Instance.currentMission].NumberOfPassengers = SingeltonBase<SceneManagerScript>.Instance.numberOfPassengersForMission;
-			if(SingeltonBase<MissionManager>.Instance.Missions[SingeltonBase<MissionManager>.Instance.currentMission].isTimed || SingeltonBase<MissionManager>.Instance.Missions[SingeltonBase<MissionManager>.Instance.currentMission].currentMissionType == Missions.MissionTypes.FASTEST )
+			if(SingeltonBase<MissionManager>.Instance.Missions[SingeltonBase<MissionManager>.Instance.currentMission].isTimed || SingeltonBase<MissionManager>.Instance.Missions[SingeltonBase<MissionManager>.Instance.currentMission].currentMissionType == MissionManager.missionType.TIMETRIAL )
 				SingeltonBase<MissionManager>.Instance.Missions[SingeltonBase<MissionManager>.Instance.currentMission].totalTimeAllowed = SingeltonBase<SceneManagerScript>.Instance.timeForMission; 
 		}
 	}
@@ -198,7 +198,7 @@ public class PauseMenuEventListner : MonoBehaviour {
 		if (Constants.GameMode == Constants.GAME_MODE.MISSION)
 		{
 			SingeltonBase<MissionManager>.Instance.Missions[SingeltonBase<MissionManager>.Instance.currentMission].NumberOfPassengers = SingeltonBase<SceneManagerScript>.Instance.numberOfPassengersForMission;
-			if(SingeltonBase<MissionManager>.Instance.Missions[SingeltonBase<MissionManager>.Instance.currentMission].isTimed || SingeltonBase<MissionManager>.Instance.Missions[SingeltonBase<MissionManager>.Instance.currentMission].currentMissionType == Missions.MissionTypes.FASTEST )
+			if(SingeltonBase<MissionManager>.Instance.Missions[SingeltonBase<MissionManager>.Instance.currentMission].isTimed || SingeltonBase<MissionManager>.Instance.Missions[SingeltonBase<MissionManager>.Instance.currentMission].currentMissionType == MissionManager.missionType.TIMETRIAL )
 				SingeltonBase<MissionManager>.Instance.Missions[SingeltonBase<MissionManager>.Instance.currentMission].totalTimeAllowed = SingeltonBase<SceneManagerScript>.Instance.timeForMission; 
 		}
 	}
