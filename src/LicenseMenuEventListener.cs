@@ -17,7 +17,7 @@ public class LicenseMenuEventListener : MonoBehaviour
     public GameObject upgardeToMasterPopup;
 
     //UI to Takephoto
-    public TakePic TP;
+    public PictureCapture TP;
     public Button TakePic1;
     public Button TakePhoto;
 
@@ -289,7 +289,7 @@ public class LicenseMenuEventListener : MonoBehaviour
     public void OnClickTakePhoto()
     {
         // The take-photo button is shown only between opening the camera and taking the photo.
-        TP.StartTakePhoto();
+        TP.TakePhoto();
         TakePhoto.gameObject.SetActive(false);
     }
 
@@ -297,7 +297,7 @@ public class LicenseMenuEventListener : MonoBehaviour
     {
 
         TakePhoto.gameObject.SetActive(true);
-        TP.StartProcess();
+        TP.StartCamera();
     }
 
     public void OnClickUpgradeLicense()

@@ -53,6 +53,8 @@ public class PictureCapture : MonoBehaviour
 
         //Encode to a PNG
         byte[] bytes = photo.EncodeToPNG();
+        SingeltonBase<PlayerData>.Instance.SavePlayerAvatar(bytes, webCamTexture.videoRotationAngle == 180);
+        FindObjectOfType<LicenseMenuEventListener>().ManuallyUpdateLicense();
     }
 
 }

@@ -33,5 +33,14 @@ public class UnlockModesEventListner : MonoBehaviour {
 	
 	public void onClickUnlockMode()
 	{
+		bool canBuy = SingeltonBase<PlayerData>.Instance.playerStats.currentCash >= PlayerData.freeModeUnlockPrice;
+		if (canBuy)
+		{
+			SingeltonBase<PlayerData>.Instance.isFreeModeUnlocked = true;
+			SingeltonBase<PlayerData>.Instance.SubtractCoins(PlayerData.freeModeUnlockPrice);
+		}
+		onClickCancel();
+		if (!canBuy)
+			SingeltonBase<GameManager>.Instance.ChangeState(GameManager.GameState.OUTOFCOINS);
 	}
 }

@@ -43,7 +43,7 @@ public class VehicleManager : SingeltonBase<VehicleManager>
 
     public void DamageHealth(float damage){
 
-        if (this.vehiclesDataArray [UserPrefs.currentVehicle - 1].health > 0.0f && this.vehiclesDataArray [UserPrefs.currentVehicle - 1].health < 1) {
+        if (this.vehiclesDataArray [UserPrefs.currentVehicle - 1].health > 0.0f && this.vehiclesDataArray [UserPrefs.currentVehicle - 1].health <= 1) {
 				
 				// A hit that would leave health at 0.3 or less is ignored, not clamped: at 0.5, a
 				// damage of 0.25 leaves 0.5.

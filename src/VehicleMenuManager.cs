@@ -384,7 +384,7 @@ public class VehicleMenuManager : MonoBehaviour
         else
         {
             // Shortfall example: a price of 5000 with 3200 cash gives CoinsNeeded 1800.
-            VehicleUpgradeMenuListener.CoinsNeeded = _vehiclePrice - SingeltonBase<PlayerData>.Instance.playerStats.currentCash;
+            CoinsNeeded = _vehiclePrice - SingeltonBase<PlayerData>.Instance.playerStats.currentCash;
             SingeltonBase<GameManager>.Instance.ChangeState(GameManager.GameState.OUTOFCOINS);
         }
     }
@@ -454,8 +454,8 @@ public class VehicleMenuManager : MonoBehaviour
         }
         else
         {
-            VehicleUpgradeMenuListener.CoinsNeeded = rimPrice - SingeltonBase<PlayerData>.Instance.playerStats.currentCash;
-            string message = string.Format("You need {0} more coins to unlock. \n Buy more?", VehicleUpgradeMenuListener.CoinsNeeded);
+            CoinsNeeded = rimPrice - SingeltonBase<PlayerData>.Instance.playerStats.currentCash;
+            string message = string.Format("You need {0} more coins to unlock. \n Buy more?", CoinsNeeded);
 
             SingeltonBase<GameManager>.Instance.ChangeState(GameManager.GameState.OUTOFCOINSWHEELUPGRADE);
         }
@@ -536,8 +536,8 @@ public class VehicleMenuManager : MonoBehaviour
         }
         else
         {
-            VehicleUpgradeMenuListener.CoinsNeeded = rimPrice - SingeltonBase<PlayerData>.Instance.playerStats.currentCash;
-            Constants.POPUP_MESSAGE = string.Format("You need  ${0} more to unlock. \n Buy more?", VehicleUpgradeMenuListener.CoinsNeeded);
+            CoinsNeeded = rimPrice - SingeltonBase<PlayerData>.Instance.playerStats.currentCash;
+            Constants.POPUP_MESSAGE = string.Format("You need  ${0} more to unlock. \n Buy more?", CoinsNeeded);
 
             SingeltonBase<GameManager>.Instance.ChangeState(GameManager.GameState.OUTOFCOINSWHEELUPGRADE);
         }
