@@ -1,0 +1,280 @@
+using UnityEngine;
+
+/// <summary>
+/// Root of the gameplay scene. It places the player's chosen vehicle, hands it to the HUD, camera
+/// and mini map, switches on only the handler of the current game mode, keeps the counters of the
+/// run and passes the distance driven on to the player's stats.
+/// </summary>
+public class SceneManagerScript : SingeltonBase<SceneManagerScript>
+{
+    public GameObject[] vehicles;
+    public GameObject vehicleSpawnPoint;
+
+    public HUDMenuEventListner hud;
+    public RCC_Camera rccCamera;
+    public MiniMapHandler map;
+
+    public CareerModeHandler CareerMode;
+    public MissionModeHandler MissionHandler;
+    public FreeModeHandler FreeMode;
+
+    [HideInInspector]
+    public GameObject currentVehicle;
+    [HideInInspector]
+    public PersonController CurrentPassenger;
+
+    [HideInInspector]
+    public int cashEarned;
+    [HideInInspector]
+    public int xpEarned;
+    [HideInInspector]
+    public int crashes;
+    [HideInInspector]
+    public int violations;
+    [HideInInspector]
+    public int numberOfPassengersForMission;
+    [HideInInspector]
+    public float timeForMission;
+
+    private int passengersServed;
+
+    // Distance is kept in metres here and reaches the stats in whole kilometres.
+    private const float MetresPerStatUnit = 1000f;
+    // A move faster than this in one frame is a respawn or reposition, not driving.
+    private const float MaxDrivingSpeed = 100f;
+    private float metresDriven;
+    private Vector3 lastVehiclePosition;
+
+    void Awake()
+    {
+        FindReferences();
+        PlaceVehicle();
+        KeepMissionStartValues();
+        SwitchOnModeHandler();
+    }
+
+    void Start()
+    {
+        SingeltonBase<GameManager>.Instance.ChangeState(GameManager.GameState.GAMEPLAY);
+    }
+
+    void Update()
+    {
+        TrackDistance();
+    }
+
+    private void FindReferences()
+    {
+        if (hud == null)
+        {
+            hud = FindObjectOfType<HUDMenuEventListner>();
+        }
+        if (rccCamera == null)
+        {
+            rccCamera = FindObjectOfType<RCC_Camera>();
+        }
+        if (map == null)
+        {
+            map = GetComponent<MiniMapHandler>();
+        }
+
+        // The handlers sit on children of this object, which may start inactive.
+        for (int i = 0; i < transform.childCount; i++)
+        {
+            GameObject child = transform.GetChild(i).gameObject;
+            if (CareerMode == null && child.GetComponent<CareerModeHandler>() != null)
+            {
+                CareerMode = child.GetComponent<CareerModeHandler>();
+            }
+            if (MissionHandler == null && child.GetComponent<MissionModeHandler>() != null)
+            {
+                MissionHandler = child.GetComponent<MissionModeHandler>();
+            }
+            if (FreeMode == null && child.GetComponent<FreeModeHandler>() != null)
+            {
+                FreeMode = child.GetComponent<FreeModeHandler>();
+            }
+        }
+    }
+
+    /// <summary>
+    /// UserPrefs.currentVehicle is 1-based, as in the garage; a value outside the array falls back
+    /// to the first vehicle.
+    /// </summary>
+    private void PlaceVehicle()
+    {
+        if (vehicles == null || vehicles.Length == 0)
+        {
+            Debug.LogError("SceneManagerScript: no vehicles to place");
+            return;
+        }
+
+        int index = UserPrefs.currentVehicle - 1;
+        if (index < 0 || index >= vehicles.Length)
+        {
+            index = 0;
+        }
+
+        Transform spawn = vehicleSpawnPoint != null ? vehicleSpawnPoint.transform : transform;
+        currentVehicle = Instantiate(vehicles[index], spawn.position, spawn.rotation) as GameObject;
+        lastVehiclePosition = currentVehicle.transform.position;
+
+        RCC_CarControllerV3 car = currentVehicle.GetComponent<RCC_CarControllerV3>();
+        if (hud != null)
+        {
+            hud.target = car;
+            if (hud.rccCamera == null)
+            {
+                hud.rccCamera = rccCamera;
+            }
+        }
+        if (rccCamera != null)
+        {
+            rccCamera.playerCar = car;
+        }
+        if (map != null)
+        {
+            map.SetPlayerOnMap(currentVehicle.transform);
+        }
+
+        // The handlers only move a vehicle they already hold, so they are given it here.
+        if (CareerMode != null)
+        {
+            CareerMode.targetVehcile = currentVehicle;
+        }
+        if (MissionHandler != null)
+        {
+            MissionHandler.player = car;
+        }
+    }
+
+    /// <summary>
+    /// The mission counts down its shared passengers and time while it runs; restart and exit put
+    /// these starting values back.
+    /// </summary>
+    private void KeepMissionStartValues()
+    {
+        if (Constants.GameMode != Constants.GAME_MODE.MISSIONS)
+        {
+            return;
+        }
+
+        MissionManager missionManager = SingeltonBase<MissionManager>.Instance;
+        if (missionManager.Missions == null || missionManager.currentMission < 0 || missionManager.currentMission >= missionManager.Missions.Length)
+        {
+            return;
+        }
+
+        numberOfPassengersForMission = missionManager.Missions[missionManager.currentMission].NumberOfPassengers;
+        timeForMission = missionManager.Missions[missionManager.currentMission].totalTimeAllowed;
+    }
+
+    private void SwitchOnModeHandler()
+    {
+        SwitchHandler(CareerMode, Constants.GameMode == Constants.GAME_MODE.CAREER);
+        SwitchHandler(MissionHandler, Constants.GameMode == Constants.GAME_MODE.MISSIONS);
+        SwitchHandler(FreeMode, Constants.GameMode == Constants.GAME_MODE.FREE);
+    }
+
+    private void SwitchHandler(MonoBehaviour handler, bool on)
+    {
+        if (handler == null)
+        {
+            return;
+        }
+        handler.enabled = on;
+        handler.gameObject.SetActive(on);
+    }
+
+    /// <summary>
+    /// Adds up how far the car moves during gameplay. Each whole kilometre raises the stored total
+    /// by one, and the remainder carries on to the next.
+    /// </summary>
+    private void TrackDistance()
+    {
+        if (currentVehicle == null)
+        {
+            return;
+        }
+
+        Vector3 position = currentVehicle.transform.position;
+        float moved = Vector3.Distance(position, lastVehiclePosition);
+        lastVehiclePosition = position;
+
+        if (SingeltonBase<GameManager>.Instance.GetCurrentGameState() != GameManager.GameState.GAMEPLAY)
+        {
+            return;
+        }
+        if (moved > MaxDrivingSpeed * Time.deltaTime + 1f)
+        {
+            return;
+        }
+
+        metresDriven += moved;
+        while (metresDriven >= MetresPerStatUnit)
+        {
+            metresDriven -= MetresPerStatUnit;
+            PlayerData playerData = SingeltonBase<PlayerData>.Instance;
+            playerData.updateDistance(playerData.playerStats.distanceTravel + 1);
+            playerData.RefreshStatus();
+            VehicleManager.Instance.vehiclesDataArray[UserPrefs.currentVehicle - 1].RefreshStatus();
+        }
+    }
+
+    public void updateCashCount()
+    {
+        hud.updateCashLabel();
+    }
+
+    public void updatePassengerCount()
+    {
+        passengersServed++;
+        hud.updatePassengerLabel(passengersServed);
+    }
+
+    /// <summary>
+    /// In a mission the violation also counts against the reward.
+    /// </summary>
+    public void updateViolations()
+    {
+        violations++;
+        hud.updateViolationsLabel(violations);
+
+        if (Constants.GameMode == Constants.GAME_MODE.MISSIONS && MissionHandler != null)
+        {
+            MissionHandler.violationCount++;
+        }
+    }
+
+    /// <summary>
+    /// Opens the car's door for a second, through the car's Animator if it has one.
+    /// </summary>
+    public void OpenCarDoor()
+    {
+        if (currentVehicle == null)
+        {
+            return;
+        }
+
+        Animator doorAnimator = currentVehicle.GetComponent<Animator>();
+        if (doorAnimator)
+        {
+            doorAnimator.SetBool("OpenDoor", true);
+            Invoke("CloseCarDoor", 1f);
+        }
+    }
+
+    void CloseCarDoor()
+    {
+        if (currentVehicle == null)
+        {
+            return;
+        }
+
+        Animator doorAnimator = currentVehicle.GetComponent<Animator>();
+        if (doorAnimator)
+        {
+            doorAnimator.SetBool("OpenDoor", false);
+        }
+    }
+}

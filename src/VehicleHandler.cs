@@ -1,0 +1,50 @@
+using UnityEngine;
+
+/// <summary>
+/// On each player car: the guide arrow, the points a passenger walks along to get in and out, the
+/// seat, and the crash count when the car hits something during gameplay.
+/// </summary>
+public class VehicleHandler : MonoBehaviour
+{
+    public GameObject Arrow;
+    public GameObject PassengerPosition;
+    public GameObject PassengerSittingPosition;
+    public GameObject LeftFront;
+    public GameObject RightFront;
+    public GameObject RightMid;
+    public GameObject RightBack;
+    public GameObject LeftBack;
+
+    /// <summary>
+    /// A crash mission counts the crash against its allowance, which also sets the passenger's
+    /// face; elsewhere the passenger looks angry for a moment.
+    /// </summary>
+    void OnCollisionEnter(Collision collision)
+    {
+        if (SingeltonBase<GameManager>.Instance.GetCurrentGameState() != GameManager.GameState.GAMEPLAY)
+        {
+            return;
+        }
+
+        // Only the car the scene placed for the player counts.
+        SceneManagerScript sceneManager = FindObjectOfType<SceneManagerScript>();
+        if (sceneManager == null || sceneManager.currentVehicle != gameObject)
+        {
+            return;
+        }
+
+        sceneManager.crashes++;
+        sceneManager.hud.updateCrashesLabel(sceneManager.crashes);
+
+        if (Constants.GameMode == Constants.GAME_MODE.MISSIONS
+            && SingeltonBase<MissionManager>.Instance.isMissionStart
+            && SingeltonBase<MissionManager>.Instance.Missions[SingeltonBase<MissionManager>.Instance.currentMission].currentMissionType == MissionManager.missionType.CRASH)
+        {
+            sceneManager.MissionHandler.crashCount();
+        }
+        else
+        {
+            sceneManager.hud.ChangePassengerReaction();
+        }
+    }
+}
