@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// Root of the gameplay scene. It places the player's chosen vehicle, hands it to the HUD, camera
 /// and mini map, switches on only the handler of the current game mode, keeps the counters of the
-/// run and passes the distance driven on to the player's stats.
+/// run, passes the distance driven on to the player's stats and tells a speed limit mission when
+/// the car goes over its limit.
 /// </summary>
 public class SceneManagerScript : SingeltonBase<SceneManagerScript>
 {
@@ -61,6 +62,7 @@ public class SceneManagerScript : SingeltonBase<SceneManagerScript>
     void Update()
     {
         TrackDistance();
+        CheckSpeedLimit();
     }
 
     private void FindReferences()
@@ -218,6 +220,25 @@ public class SceneManagerScript : SingeltonBase<SceneManagerScript>
             playerData.updateDistance(playerData.playerStats.distanceTravel + 1);
             playerData.RefreshStatus();
             VehicleManager.Instance.vehiclesDataArray[UserPrefs.currentVehicle - 1].RefreshStatus();
+        }
+    }
+
+    /// <summary>
+    /// In a running speed limit mission, driving faster than the mission's limit crosses it.
+    /// </summary>
+    private void CheckSpeedLimit()
+    {
+        if (Constants.GameMode != Constants.GAME_MODE.MISSIONS || MissionHandler == null || currentVehicle == null)
+        {
+            return;
+        }
+
+        MissionManager missionManager = SingeltonBase<MissionManager>.Instance;
+        if (missionManager.isMissionStart
+            && missionManager.Missions[missionManager.currentMission].currentMissionType == MissionManager.missionType.SPEEDLIMIT
+            && currentVehicle.GetComponent<RCC_CarControllerV3>().speed > MissionHandler.speedLimit)
+        {
+            MissionHandler.speedLimitCrossed = true;
         }
     }
 

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// On each player car: the guide arrow, the points a passenger walks along to get in and out, the
-/// seat, and the crash count when the car hits something during gameplay.
+/// seat, the rings it passes, and the crash count when the car hits something during gameplay.
 /// </summary>
 public class VehicleHandler : MonoBehaviour
 {
@@ -14,6 +14,19 @@ public class VehicleHandler : MonoBehaviour
     public GameObject RightMid;
     public GameObject RightBack;
     public GameObject LeftBack;
+
+    /// <summary>
+    /// Passing through a ring (an object with RingsControl) hands it to the rings manager, which
+    /// advances only on the current ring.
+    /// </summary>
+    void OnTriggerEnter(Collider other)
+    {
+        RingsManager rings = FindObjectOfType<RingsManager>();
+        if (rings != null && other.GetComponent<RingsControl>() != null)
+        {
+            rings.NextRing(other.gameObject.GetInstanceID());
+        }
+    }
 
     /// <summary>
     /// A crash mission counts the crash against its allowance, which also sets the passenger's
