@@ -13,7 +13,6 @@ public class MainMenuEventListenerUGUI : MonoBehaviour
 
     [Header("Popups")]
     public GameObject unlockModesPopup;
-    public GameObject exitPopup;
 
     void Start()
     {
@@ -21,6 +20,13 @@ public class MainMenuEventListenerUGUI : MonoBehaviour
         {
             anim = GetComponent<Animator>();
         }
+        // PlayerData loads the saved profile 0.3 s after its Start; the header is drawn again then.
+        Invoke("refreshHeader", 0.5f);
+    }
+
+    void refreshHeader()
+    {
+        SingeltonBase<MenuHandler>.Instance.updateHeader();
     }
 
     void Update()
@@ -131,27 +137,11 @@ public class MainMenuEventListenerUGUI : MonoBehaviour
     }
 
     /// <summary>
-    /// The back key on the main menu closes the exit popup if it is open and opens it otherwise.
+    /// The back key on the main menu leaves the game.
     /// </summary>
     public void OnPressBackButton()
     {
-        if (exitPopup != null)
-        {
-            exitPopup.SetActive(!exitPopup.activeSelf);
-        }
-    }
-
-    public void onClickExitYes()
-    {
         Application.Quit();
-    }
-
-    public void onClickExitNo()
-    {
-        if (exitPopup != null)
-        {
-            exitPopup.SetActive(false);
-        }
     }
 
     public void playSlideInAnimation()
