@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Base of the tests: a fresh save folder, the program's own start, and typed lines as in a run.
+/// </summary>
+public abstract class Play : IDisposable
+{
+    protected readonly string saveFolder = Path.Combine(Path.GetTempPath(), "taxi-tests-" + Guid.NewGuid().ToString("N"));
+
+    protected Play()
+    {
+        EngineHost.PersistentDataPath = saveFolder;
+        StoreBilling.AnswerPaidForTests(false);
+        ResetStatics();
+        Player.Start();
+    }
+
+    static readonly Dictionary<FieldInfo, object> firstValues = new Dictionary<FieldInfo, object>();
+
+    /// <summary>Notes the game's static fields at their first values, before any test changes them.</summary>
+    static Play()
+    {
+        foreach (Type type in typeof(GameManager).Assembly.GetTypes())
+        {
+            if (type.IsGenericTypeDefinition)
+            {
+                continue;
+            }
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (!field.IsLiteral && !field.IsInitOnly)
+                {
+                    firstValues[field] = Copy(field.GetValue(null));
+                }
+            }
+        }
+    }
+
+    /// <summary>A new process starts with the game's static fields at their first values.</summary>
+    protected static void ResetStatics()
+    {
+        foreach (KeyValuePair<FieldInfo, object> first in firstValues)
+        {
+            first.Key.SetValue(null, Copy(first.Value));
+        }
+    }
+
+    static object Copy(object value)
+    {
+        return value is Array array ? array.Clone() : value;
+    }
+
+    /// <summary>Runs the lines in order and returns what the last one printed.</summary>
+    protected string Do(params string[] lines)
+    {
+        string output = string.Empty;
+        foreach (string line in lines)
+        {
+            output = Player.Do(line);
+            Assert.DoesNotContain("error:", output);
+        }
+        return output;
+    }
+
+    public void Dispose()
+    {
+        StoreBilling.AnswerPaidForTests(false);
+        EngineHost.Reset();
+        Directory.Delete(saveFolder, true);
+    }
+}
