@@ -12,16 +12,6 @@ using static GameManager.GameState;
 /// </summary>
 public class GameplayTests : Play
 {
-    static GameManager.GameState State
-    {
-        get { return GameManager.Instance.GetCurrentGameState(); }
-    }
-
-    static int Cash
-    {
-        get { return PlayerData.Instance.playerStats.currentCash; }
-    }
-
     static int XP
     {
         get { return PlayerData.Instance.playerStats.currentXP; }
@@ -45,21 +35,6 @@ public class GameplayTests : Play
     static string Face
     {
         get { return SceneManagerScript.Instance.hud.PassengerReaction.sprite.name; }
-    }
-
-    static T Get<T>(string name) where T : Component
-    {
-        return Player.Find(name).GetComponent<T>();
-    }
-
-    static string Label(string name)
-    {
-        return Get<Text>(name).text;
-    }
-
-    static bool Shown(string name)
-    {
-        return EngineHost.SceneObjects.Any(go => go.name == name && go.activeInHierarchy);
     }
 
     static Vector3[] Markers()

@@ -9,39 +9,14 @@ using static TaxiDataTypes.LicenseTypes;
 /// <summary>The menu jobs, played through the menu scene with typed lines, and the rules they rest on.</summary>
 public class MenuTests : Play
 {
-    static GameManager.GameState State
-    {
-        get { return GameManager.Instance.GetCurrentGameState(); }
-    }
-
     static PlayerData Profile
     {
         get { return PlayerData.Instance; }
     }
 
-    static int Cash
-    {
-        get { return PlayerData.Instance.playerStats.currentCash; }
-    }
-
     static VehicleData Car(int number)
     {
         return VehicleManager.Instance.vehiclesDataArray[number - 1];
-    }
-
-    static T Get<T>(string name) where T : Component
-    {
-        return Player.Find(name).GetComponent<T>();
-    }
-
-    static string Label(string name)
-    {
-        return Get<Text>(name).text;
-    }
-
-    static bool Shown(string name)
-    {
-        return EngineHost.SceneObjects.Any(go => go.name == name && go.activeInHierarchy);
     }
 
     string Saved()

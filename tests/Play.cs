@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -55,6 +56,31 @@ public abstract class Play : IDisposable
     static object Copy(object value)
     {
         return value is Array array ? array.Clone() : value;
+    }
+
+    protected static GameManager.GameState State
+    {
+        get { return GameManager.Instance.GetCurrentGameState(); }
+    }
+
+    protected static int Cash
+    {
+        get { return PlayerData.Instance.playerStats.currentCash; }
+    }
+
+    protected static T Get<T>(string name) where T : Component
+    {
+        return Player.Find(name).GetComponent<T>();
+    }
+
+    protected static string Label(string name)
+    {
+        return Get<UnityEngine.UI.Text>(name).text;
+    }
+
+    protected static bool Shown(string name)
+    {
+        return EngineHost.SceneObjects.Any(go => go.name == name && go.activeInHierarchy);
     }
 
     /// <summary>Runs the lines in order and returns what the last one printed.</summary>
