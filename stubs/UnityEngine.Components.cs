@@ -20,12 +20,11 @@ namespace UnityEngine
     {
     }
 
-    /// <summary>Opacity and input switches for a UI subtree.</summary>
+    /// <summary>Opacity and input switch for a UI subtree.</summary>
     public class CanvasGroup : Behaviour
     {
         public float alpha = 1f;
         public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 
     /// <summary>Animation state machine; the parameters are remembered, nothing animates.</summary>
@@ -336,7 +335,6 @@ namespace UnityEngine
         public AudioClip clip;
         public bool mute;
         public bool loop;
-        public float volume = 1f;
 
         [NonSerialized]
         private bool playing;

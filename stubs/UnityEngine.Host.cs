@@ -49,13 +49,6 @@ namespace UnityEngine
             QualitySettings.level = 2;
         }
 
-        /// <summary>Forgets the registered scenes and prefabs.</summary>
-        public static void ClearRegistrations()
-        {
-            Engine.scenes.Clear();
-            Engine.prefabs.Clear();
-        }
-
         /// <summary>Registers a scene; its index (Application.loadedLevel, LoadLevel(int)) is the registration order.</summary>
         public static void RegisterScene(string name, Action build)
         {
@@ -123,12 +116,6 @@ namespace UnityEngine
         public static void TriggerEnter(GameObject a, GameObject b)
         {
             Engine.Contact(a, b, "OnTriggerEnter", false);
-        }
-
-        /// <summary>Each object's scripts (and its Rigidbody's) get OnTriggerExit with the other's Collider.</summary>
-        public static void TriggerExit(GameObject a, GameObject b)
-        {
-            Engine.Contact(a, b, "OnTriggerExit", false);
         }
 
         /// <summary>Each object's scripts (and its Rigidbody's) get OnCollisionEnter with a Collision on the other.</summary>

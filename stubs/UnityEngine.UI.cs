@@ -79,11 +79,10 @@ namespace UnityEngine.UI
         public string text = string.Empty;
     }
 
-    /// <summary>A UI image showing a sprite, possibly partly filled.</summary>
+    /// <summary>A UI image showing a sprite.</summary>
     public class Image : Graphic
     {
         public Sprite sprite;
-        public float fillAmount = 1f;
     }
 
     /// <summary>Base of UI controls: whether it takes input.</summary>
