@@ -28,12 +28,9 @@ public class CarouselEventListenerNew : MonoBehaviour
 
     public void updateOverlay()
     {
-        for (int i = 0; i < episodeLockOverlays.Length && i < UserPrefs.episodeUnlockArray.Length; i++)
+        for (int i = 0; i < episodeLockOverlays.Length; i++)
         {
-            if (episodeLockOverlays[i] != null)
-            {
-                episodeLockOverlays[i].SetActive(!UserPrefs.episodeUnlockArray[i]);
-            }
+            episodeLockOverlays[i].SetActive(!UserPrefs.episodeUnlockArray[i]);
         }
     }
 }

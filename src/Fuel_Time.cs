@@ -11,9 +11,9 @@ public class Fuel_Time : MonoBehaviour
 
     private HUDMenuEventListner hud;
 
-    void Start()
+    void Awake()
     {
-        FindHud();
+        hud = GetComponentInParent<HUDMenuEventListner>();
     }
 
     void Update()
@@ -24,12 +24,8 @@ public class Fuel_Time : MonoBehaviour
         }
 
         timePassed += Time.deltaTime;
-        FindHud();
-        if (hud != null)
-        {
-            // The HUD's time is the time used, which the level end scores.
-            hud.time = System.Math.Max(0f, timePassed);
-        }
+        // The HUD's time is the time used, which the level end scores.
+        hud.time = Mathf.Max(0f, timePassed);
 
         if (timePassed >= LevelTime())
         {
@@ -43,47 +39,21 @@ public class Fuel_Time : MonoBehaviour
     private void RunOutOfTime()
     {
         enabled = false;
-        if (hud != null && hud.target != null)
-        {
-            hud.target.GetComponent<Rigidbody>().isKinematic = true;
-        }
+        hud.target.GetComponent<Rigidbody>().isKinematic = true;
         SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.LEVELFAILSOUND, GameManager.GameState.LEVELOUTOFTIME);
     }
 
     public void AddTime(float seconds)
     {
         timePassed -= seconds;
-        FindHud();
-        if (hud != null && hud.target != null)
-        {
-            hud.SetHalfFuelTime();
-        }
-        else
-        {
-            enabled = true;
-        }
+        hud.SetHalfFuelTime();
     }
 
     /// <summary>
-    /// Episodes and levels are 1-based, as in the level end's scoring; values outside the table use
-    /// its nearest entry.
+    /// Episodes and levels are 1-based, as in the level end's scoring.
     /// </summary>
     private float LevelTime()
     {
-        int episode = System.Math.Clamp(UserPrefs.currentEpisode - 1, 0, Constants.timePerLevel.GetLength(0) - 1);
-        int level = System.Math.Clamp(UserPrefs.currentLevel - 1, 0, Constants.timePerLevel.GetLength(1) - 1);
-        return (float)Constants.timePerLevel[episode, level];
-    }
-
-    private void FindHud()
-    {
-        if (hud == null)
-        {
-            hud = GetComponentInParent<HUDMenuEventListner>();
-        }
-        if (hud == null)
-        {
-            hud = FindObjectOfType<HUDMenuEventListner>();
-        }
+        return Constants.timePerLevel[UserPrefs.currentEpisode - 1, UserPrefs.currentLevel - 1];
     }
 }

@@ -191,7 +191,7 @@ public class GameManager : SingeltonBase<GameManager>
         SubMenusManager subMenus = FindObjectOfType<SubMenusManager>();
         if (subMenus != null)
         {
-            subMenus.DisableBackground();
+            subMenus.background.SetActive(false);
         }
 
         if (prefab != null)
@@ -219,23 +219,10 @@ public class GameManager : SingeltonBase<GameManager>
     /// </summary>
     private void ShowMenus()
     {
-        MenuHandler menuHandler = FindObjectOfType<MenuHandler>();
-        if (menuHandler == null)
-        {
-            return;
-        }
-        if (menuHandler.loadingScreen != null)
-        {
-            menuHandler.loadingScreen.SetActive(false);
-        }
-        if (menuHandler.menusParentPanel != null)
-        {
-            menuHandler.activateMenusPanel();
-        }
-        if (menuHandler.headerCoinsText != null)
-        {
-            menuHandler.updateHeader();
-        }
+        MenuHandler menuHandler = SingeltonBase<MenuHandler>.Instance;
+        menuHandler.loadingScreen.SetActive(false);
+        menuHandler.activateMenusPanel();
+        menuHandler.updateHeader();
     }
 
     #endregion
@@ -290,11 +277,7 @@ public class GameManager : SingeltonBase<GameManager>
                 return;
         }
 
-        MenuHandler menuHandler = FindObjectOfType<MenuHandler>();
-        if (menuHandler != null && menuHandler.headerCoinsText != null)
-        {
-            menuHandler.updateHeader();
-        }
+        SingeltonBase<MenuHandler>.Instance.updateHeader();
     }
 
     private void MarkSpecialPackageBought(int index)
@@ -313,11 +296,7 @@ public class GameManager : SingeltonBase<GameManager>
     /// </summary>
     public void AddTime(float seconds)
     {
-        HUDMenuEventListner hud = SingeltonBase<SceneManagerScript>.Instance.hud;
-        if (hud != null && hud.fuelTime != null)
-        {
-            hud.fuelTime.AddTime(seconds);
-        }
+        SingeltonBase<SceneManagerScript>.Instance.hud.fuelTime.AddTime(seconds);
     }
 
     #endregion

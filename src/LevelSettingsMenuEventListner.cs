@@ -141,7 +141,7 @@ public class LevelSettingsMenuEventListner : MonoBehaviour
     }
 
     /// <summary>
-    /// Exactly one button of each group shows its on sprite; an image left unset is skipped.
+    /// Exactly one button of each group shows its on sprite.
     /// </summary>
     void RefreshButtons()
     {
@@ -163,10 +163,7 @@ public class LevelSettingsMenuEventListner : MonoBehaviour
 
     void SetSprite(Image image, Sprite sprite)
     {
-        if (image != null)
-        {
-            image.sprite = sprite;
-        }
+        image.sprite = sprite;
     }
 
     /// <summary>

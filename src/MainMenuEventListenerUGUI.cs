@@ -31,7 +31,7 @@ public class MainMenuEventListenerUGUI : MonoBehaviour
 
     void Update()
     {
-        if (unlockModesPopup != null && unlockModesPopup.activeSelf
+        if (unlockModesPopup.activeSelf
             && SingeltonBase<GameManager>.Instance.GetCurrentGameState() != GameManager.GameState.MODESELECTIONMENU)
         {
             unlockModesPopup.SetActive(false);
@@ -83,16 +83,10 @@ public class MainMenuEventListenerUGUI : MonoBehaviour
         {
             UnlockModesEventListner.mode = Constants.GAME_MODE.FREE;
             SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.MODESELECTIONMENU);
-            if (unlockModesPopup != null)
-            {
-                UnlockModesEventListner popup = unlockModesPopup.GetComponent<UnlockModesEventListner>();
-                if (popup != null && popup.label_free != null && popup.label_career != null)
-                {
-                    popup.label_free.SetActive(true);
-                    popup.label_career.SetActive(false);
-                }
-                unlockModesPopup.SetActive(true);
-            }
+            UnlockModesEventListner popup = unlockModesPopup.GetComponent<UnlockModesEventListner>();
+            popup.label_free.SetActive(true);
+            popup.label_career.SetActive(false);
+            unlockModesPopup.SetActive(true);
         }
     }
 

@@ -21,23 +21,10 @@ public class MenuManager : SingeltonBase<MenuManager>
     {
         yield return new WaitForSeconds(delay);
 
-        MenuHandler menuHandler = FindObjectOfType<MenuHandler>();
-        if (menuHandler != null)
-        {
-            if (menuHandler.menusParentPanel != null)
-            {
-                menuHandler.deactivateMenusPanel();
-            }
-            if (menuHandler.loadingScreen != null)
-            {
-                menuHandler.loadingScreen.SetActive(false);
-            }
-            Canvas menuCanvas = menuHandler.GetComponent<Canvas>();
-            if (menuCanvas != null)
-            {
-                menuCanvas.enabled = false;
-            }
-        }
+        MenuHandler menuHandler = SingeltonBase<MenuHandler>.Instance;
+        menuHandler.deactivateMenusPanel();
+        menuHandler.loadingScreen.SetActive(false);
+        menuHandler.GetComponent<Canvas>().enabled = false;
 
         Application.LoadLevel(GameplaySceneName);
     }

@@ -24,21 +24,15 @@ public class MissionMenuHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// Entries beyond the number of missions, and arrays shorter than it, are left as they are.
+    /// Entry i of each array is mission i of MissionManager.Missions.
     /// </summary>
     public void refreshMisions()
     {
         MissionData[] missions = SingeltonBase<MissionManager>.Instance.Missions;
         for (int i = 0; i < missions.Length; i++)
         {
-            if (i < missionObjectiveTexts.Length && missionObjectiveTexts[i] != null)
-            {
-                missionObjectiveTexts[i].text = missions[i].missionObjective;
-            }
-            if (i < missionCompleteMarks.Length && missionCompleteMarks[i] != null)
-            {
-                missionCompleteMarks[i].SetActive(missions[i].isComplete);
-            }
+            missionObjectiveTexts[i].text = missions[i].missionObjective;
+            missionCompleteMarks[i].SetActive(missions[i].isComplete);
         }
     }
 

@@ -48,7 +48,6 @@ public class SceneManagerScript : SingeltonBase<SceneManagerScript>
 
     void Awake()
     {
-        FindReferences();
         PlaceVehicle();
         KeepMissionStartValues();
         SwitchOnModeHandler();
@@ -65,89 +64,22 @@ public class SceneManagerScript : SingeltonBase<SceneManagerScript>
         CheckSpeedLimit();
     }
 
-    private void FindReferences()
-    {
-        if (hud == null)
-        {
-            hud = FindObjectOfType<HUDMenuEventListner>();
-        }
-        if (rccCamera == null)
-        {
-            rccCamera = FindObjectOfType<RCC_Camera>();
-        }
-        if (map == null)
-        {
-            map = GetComponent<MiniMapHandler>();
-        }
-
-        // The handlers sit on children of this object, which may start inactive.
-        for (int i = 0; i < transform.childCount; i++)
-        {
-            GameObject child = transform.GetChild(i).gameObject;
-            if (CareerMode == null && child.GetComponent<CareerModeHandler>() != null)
-            {
-                CareerMode = child.GetComponent<CareerModeHandler>();
-            }
-            if (MissionHandler == null && child.GetComponent<MissionModeHandler>() != null)
-            {
-                MissionHandler = child.GetComponent<MissionModeHandler>();
-            }
-            if (FreeMode == null && child.GetComponent<FreeModeHandler>() != null)
-            {
-                FreeMode = child.GetComponent<FreeModeHandler>();
-            }
-        }
-    }
-
     /// <summary>
-    /// UserPrefs.currentVehicle is 1-based, as in the garage; a value outside the array falls back
-    /// to the first vehicle.
+    /// UserPrefs.currentVehicle is 1-based, as in the garage.
     /// </summary>
     private void PlaceVehicle()
     {
-        if (vehicles == null || vehicles.Length == 0)
-        {
-            Debug.LogError("SceneManagerScript: no vehicles to place");
-            return;
-        }
-
-        int index = UserPrefs.currentVehicle - 1;
-        if (index < 0 || index >= vehicles.Length)
-        {
-            index = 0;
-        }
-
-        Transform spawn = vehicleSpawnPoint != null ? vehicleSpawnPoint.transform : transform;
-        currentVehicle = Instantiate(vehicles[index], spawn.position, spawn.rotation) as GameObject;
+        currentVehicle = Instantiate(vehicles[UserPrefs.currentVehicle - 1], vehicleSpawnPoint.transform.position, vehicleSpawnPoint.transform.rotation) as GameObject;
         lastVehiclePosition = currentVehicle.transform.position;
 
         RCC_CarControllerV3 car = currentVehicle.GetComponent<RCC_CarControllerV3>();
-        if (hud != null)
-        {
-            hud.target = car;
-            if (hud.rccCamera == null)
-            {
-                hud.rccCamera = rccCamera;
-            }
-        }
-        if (rccCamera != null)
-        {
-            rccCamera.playerCar = car;
-        }
-        if (map != null)
-        {
-            map.SetPlayerOnMap(currentVehicle.transform);
-        }
+        hud.target = car;
+        rccCamera.playerCar = car;
+        map.SetPlayerOnMap(currentVehicle.transform);
 
         // The handlers only move a vehicle they already hold, so they are given it here.
-        if (CareerMode != null)
-        {
-            CareerMode.targetVehcile = currentVehicle;
-        }
-        if (MissionHandler != null)
-        {
-            MissionHandler.player = car;
-        }
+        CareerMode.targetVehcile = currentVehicle;
+        MissionHandler.player = car;
     }
 
     /// <summary>
@@ -162,11 +94,6 @@ public class SceneManagerScript : SingeltonBase<SceneManagerScript>
         }
 
         MissionManager missionManager = SingeltonBase<MissionManager>.Instance;
-        if (missionManager.Missions == null || missionManager.currentMission < 0 || missionManager.currentMission >= missionManager.Missions.Length)
-        {
-            return;
-        }
-
         numberOfPassengersForMission = missionManager.Missions[missionManager.currentMission].NumberOfPassengers;
         timeForMission = missionManager.Missions[missionManager.currentMission].totalTimeAllowed;
     }
@@ -180,11 +107,6 @@ public class SceneManagerScript : SingeltonBase<SceneManagerScript>
 
     private void SwitchHandler(MonoBehaviour handler, bool on)
     {
-        if (handler == null)
-        {
-            return;
-        }
-        handler.enabled = on;
         handler.gameObject.SetActive(on);
     }
 
@@ -194,11 +116,6 @@ public class SceneManagerScript : SingeltonBase<SceneManagerScript>
     /// </summary>
     private void TrackDistance()
     {
-        if (currentVehicle == null)
-        {
-            return;
-        }
-
         Vector3 position = currentVehicle.transform.position;
         float moved = Vector3.Distance(position, lastVehiclePosition);
         lastVehiclePosition = position;
@@ -228,7 +145,7 @@ public class SceneManagerScript : SingeltonBase<SceneManagerScript>
     /// </summary>
     private void CheckSpeedLimit()
     {
-        if (Constants.GameMode != Constants.GAME_MODE.MISSIONS || MissionHandler == null || currentVehicle == null)
+        if (Constants.GameMode != Constants.GAME_MODE.MISSIONS)
         {
             return;
         }
@@ -261,7 +178,7 @@ public class SceneManagerScript : SingeltonBase<SceneManagerScript>
         violations++;
         hud.updateViolationsLabel(violations);
 
-        if (Constants.GameMode == Constants.GAME_MODE.MISSIONS && MissionHandler != null)
+        if (Constants.GameMode == Constants.GAME_MODE.MISSIONS)
         {
             MissionHandler.violationCount++;
         }
@@ -272,11 +189,6 @@ public class SceneManagerScript : SingeltonBase<SceneManagerScript>
     /// </summary>
     public void OpenCarDoor()
     {
-        if (currentVehicle == null)
-        {
-            return;
-        }
-
         Animator doorAnimator = currentVehicle.GetComponent<Animator>();
         if (doorAnimator)
         {
@@ -287,15 +199,6 @@ public class SceneManagerScript : SingeltonBase<SceneManagerScript>
 
     void CloseCarDoor()
     {
-        if (currentVehicle == null)
-        {
-            return;
-        }
-
-        Animator doorAnimator = currentVehicle.GetComponent<Animator>();
-        if (doorAnimator)
-        {
-            doorAnimator.SetBool("OpenDoor", false);
-        }
+        currentVehicle.GetComponent<Animator>().SetBool("OpenDoor", false);
     }
 }

@@ -41,27 +41,10 @@ public class SoundManager : SingeltonBase<SoundManager>
     }
 
     /// <summary>
-    /// Makes any source that was not set in the scene and starts the music loop.
+    /// Gives the looping sources their clips and starts the music loop.
     /// </summary>
     public void InitializeSoundManager()
     {
-        if (musicSource == null)
-        {
-            musicSource = gameObject.AddComponent<AudioSource>();
-        }
-        if (gamePlayEffectsSource == null)
-        {
-            gamePlayEffectsSource = gameObject.AddComponent<AudioSource>();
-        }
-        if (vehicleSource == null)
-        {
-            vehicleSource = gameObject.AddComponent<AudioSource>();
-        }
-        if (hornSource == null)
-        {
-            hornSource = gameObject.AddComponent<AudioSource>();
-        }
-
         musicSource.clip = backgroundMusic;
         musicSource.loop = true;
         vehicleSource.clip = vehicleSound;
@@ -84,7 +67,7 @@ public class SoundManager : SingeltonBase<SoundManager>
         }
 
         isMuted = false;
-        if (musicSource != null && musicSource.clip != null && !musicSource.isPlaying)
+        if (!musicSource.isPlaying)
         {
             musicSource.Play();
         }
@@ -123,10 +106,6 @@ public class SoundManager : SingeltonBase<SoundManager>
     /// </summary>
     public void PlayVehicleSound()
     {
-        if (vehicleSource == null || vehicleSound == null)
-        {
-            return;
-        }
         vehicleSource.clip = vehicleSound;
         vehicleSource.loop = true;
         if (!vehicleSource.isPlaying)
@@ -138,11 +117,7 @@ public class SoundManager : SingeltonBase<SoundManager>
 
     public void CarHorn(bool isPressed)
     {
-        if (hornSource == null)
-        {
-            return;
-        }
-        if (isPressed && UserPrefs.isSound && hornSound != null)
+        if (isPressed && UserPrefs.isSound)
         {
             hornSource.clip = hornSound;
             hornSource.loop = true;
@@ -189,7 +164,7 @@ public class SoundManager : SingeltonBase<SoundManager>
 
     private void PlayEffect(AudioClip clip)
     {
-        if (UserPrefs.isSound && !isMuted && clip != null && gamePlayEffectsSource != null)
+        if (UserPrefs.isSound && !isMuted)
         {
             gamePlayEffectsSource.PlayOneShot(clip);
         }
@@ -198,17 +173,8 @@ public class SoundManager : SingeltonBase<SoundManager>
     private void ApplyMute()
     {
         bool silent = isMuted || !UserPrefs.isSound;
-        if (musicSource != null)
-        {
-            musicSource.mute = silent;
-        }
-        if (vehicleSource != null)
-        {
-            vehicleSource.mute = silent;
-        }
-        if (hornSource != null)
-        {
-            hornSource.mute = silent;
-        }
+        musicSource.mute = silent;
+        vehicleSource.mute = silent;
+        hornSource.mute = silent;
     }
 }

@@ -27,24 +27,16 @@ public class StatsMenuEventListener : MonoBehaviour
     }
 
     /// <summary>
-    /// Cash is shown with a "$" prefix, as in the header; a label left unset is skipped.
+    /// Cash is shown with a "$" prefix, as in the header.
     /// </summary>
     public void updateStats()
     {
         TaxiDataTypes.PlayerStats stats = SingeltonBase<PlayerData>.Instance.playerStats;
-        SetText(customersServedText, stats.customersServed.ToString());
-        SetText(distanceTravelText, stats.distanceTravel.ToString());
-        SetText(currentCashText, "$" + stats.currentCash.ToString());
-        SetText(totalCashEarnedText, "$" + stats.totalCashEarned.ToString());
-        SetText(currentXPText, stats.currentXP.ToString());
-    }
-
-    void SetText(Text label, string value)
-    {
-        if (label != null)
-        {
-            label.text = value;
-        }
+        customersServedText.text = stats.customersServed.ToString();
+        distanceTravelText.text = stats.distanceTravel.ToString();
+        currentCashText.text = "$" + stats.currentCash.ToString();
+        totalCashEarnedText.text = "$" + stats.totalCashEarned.ToString();
+        currentXPText.text = stats.currentXP.ToString();
     }
 
     public void HideMenu()

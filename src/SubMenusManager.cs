@@ -17,42 +17,21 @@ public class SubMenusManager : SingeltonBase<SubMenusManager>
 
     public void DisableHud()
     {
-        if (hud != null)
-        {
-            hud.SetActive(false);
-        }
+        hud.SetActive(false);
     }
 
     public void EnableHud()
     {
-        if (hud != null)
-        {
-            hud.SetActive(true);
-        }
+        hud.SetActive(true);
     }
 
     public void DestroyHud()
     {
-        if (hud != null)
-        {
-            Destroy(hud);
-        }
-        hud = null;
+        Destroy(hud);
     }
 
     public void EnableBackground()
     {
-        if (background != null)
-        {
-            background.SetActive(true);
-        }
-    }
-
-    public void DisableBackground()
-    {
-        if (background != null)
-        {
-            background.SetActive(false);
-        }
+        background.SetActive(true);
     }
 }

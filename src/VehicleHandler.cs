@@ -21,10 +21,9 @@ public class VehicleHandler : MonoBehaviour
     /// </summary>
     void OnTriggerEnter(Collider other)
     {
-        RingsManager rings = FindObjectOfType<RingsManager>();
-        if (rings != null && other.GetComponent<RingsControl>() != null)
+        if (other.GetComponent<RingsControl>() != null)
         {
-            rings.NextRing(other.gameObject.GetInstanceID());
+            FindObjectOfType<RingsManager>().NextRing(other.gameObject.GetInstanceID());
         }
     }
 
@@ -39,13 +38,7 @@ public class VehicleHandler : MonoBehaviour
             return;
         }
 
-        // Only the car the scene placed for the player counts.
-        SceneManagerScript sceneManager = FindObjectOfType<SceneManagerScript>();
-        if (sceneManager == null || sceneManager.currentVehicle != gameObject)
-        {
-            return;
-        }
-
+        SceneManagerScript sceneManager = SingeltonBase<SceneManagerScript>.Instance;
         sceneManager.crashes++;
         sceneManager.hud.updateCrashesLabel(sceneManager.crashes);
 
