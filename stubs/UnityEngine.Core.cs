@@ -350,36 +350,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>An active object by name, or by a path such as "Canvas/Panel".</summary>
-        public static GameObject Find(string name)
-        {
-            string[] parts = name.Split('/');
-            bool rooted = name.StartsWith("/");
-            foreach (GameObject go in Engine.LiveObjects())
-            {
-                if (!go.activeInHierarchy || go.name != parts[parts.Length - 1])
-                {
-                    continue;
-                }
-                Transform t = go.transform;
-                bool match = true;
-                for (int i = parts.Length - 2; i >= 0 && match; i--)
-                {
-                    if (parts[i].Length == 0)
-                    {
-                        continue;
-                    }
-                    t = t.parentTransform;
-                    match = t != null && t.gameObject.name == parts[i];
-                }
-                if (match && (!rooted || t.parentTransform == null))
-                {
-                    return go;
-                }
-            }
-            return null;
-        }
-
         public static GameObject FindGameObjectWithTag(string tag)
         {
             GameObject[] all = FindGameObjectsWithTag(tag);
@@ -444,11 +414,6 @@ namespace UnityEngine
         public bool CompareTag(string tag)
         {
             return gameObject.CompareTag(tag);
-        }
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            gameObject.SendMessage(methodName, value, options);
         }
     }
 
@@ -646,29 +611,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>A child by name, or a descendant by a path such as "Panel/Button".</summary>
-        public Transform Find(string name)
-        {
-            Transform current = this;
-            foreach (string part in name.Split('/'))
-            {
-                Transform next = null;
-                foreach (Transform child in current.children)
-                {
-                    if (child.gameObject.name == part)
-                    {
-                        next = child;
-                        break;
-                    }
-                }
-                if (next == null)
-                {
-                    return null;
-                }
-                current = next;
-            }
-            return current;
-        }
     }
 
     /// <summary>A component that can be switched on and off.</summary>
@@ -787,26 +729,10 @@ namespace UnityEngine
             get { return inFixedStep ? fixedStep : frameDelta * scale; }
         }
 
-        public static float unscaledDeltaTime
-        {
-            get { return frameDelta; }
-        }
-
-        public static float time
-        {
-            get { return (float)now; }
-        }
-
         public static float timeScale
         {
             get { return scale; }
             set { scale = Math.Max(0f, value); }
-        }
-
-        public static float fixedDeltaTime
-        {
-            get { return fixedStep; }
-            set { fixedStep = value; }
         }
     }
 

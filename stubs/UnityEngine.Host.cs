@@ -556,6 +556,8 @@ namespace UnityEngine
 
         internal static void Frame(float deltaTime)
         {
+            // Destroys asked for between frames (by a scene builder or the host) are done first.
+            RunDestroys();
             frameCount++;
             Input.down.Clear();
             Input.down.UnionWith(Input.pressed);

@@ -36,6 +36,11 @@ namespace UnityEngine
             return (int)Math.Ceiling(f);
         }
 
+        public static float Max(float a, float b)
+        {
+            return Math.Max(a, b);
+        }
+
         public static float Clamp(float value, float min, float max)
         {
             return value < min ? min : value > max ? max : value;
