@@ -41,7 +41,7 @@ public static class Player
             {
                 case "tap":
                     return Tap(Find(words[1]), words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null);
-                case "key":
+                case "key" when words[1] == "escape":
                     EngineHost.PressKey(KeyCode.Escape);
                     EngineHost.Frame();
                     return string.Empty;
@@ -119,7 +119,14 @@ public static class Player
             if (m != null && script.enabled)
             {
                 object[] args = arg == null ? new object[0] : new[] { Convert(arg, m.GetParameters()[0].ParameterType) };
-                m.Invoke(script, args);
+                try
+                {
+                    m.Invoke(script, args);
+                }
+                catch (TargetInvocationException e)
+                {
+                    Debug.LogError(e.InnerException);
+                }
                 EngineHost.Frame();
                 return string.Empty;
             }
