@@ -4,9 +4,10 @@ using UnityEngine.UI;
 using static SceneKit;
 
 /// <summary>
-/// The menu scene ("Plugins"): what the editor's scene holds. The singletons sit on root objects;
-/// the menus, header, loading screen, garage and MissionManager sit under the MenuHandler object,
-/// which is kept across loads. Each screen's handlers are on the screen's own object.
+/// The menu scene ("Plugins"): what the editor's scene holds. The singletons and SubMenus (the
+/// popups' backdrop) sit on root objects; the menus, header, loading screen, garage, the popups no
+/// state opens and MissionManager sit under the MenuHandler object, which is kept across loads.
+/// Each screen's handlers are on the screen's own object.
 /// </summary>
 public static class MenuScene
 {
@@ -28,6 +29,7 @@ public static class MenuScene
         gameManager.purchaseNoticePrefab = Prefab("PurchaseNotice", typeof(PurchaseSuccessfullEventListner));
 
         Fill(Add<SoundManager>("SoundManager"));
+        Fill(Add<SubMenusManager>("SubMenus"), "background");
         Add<GAManager>("GAManager");
         Add<MenuManager>("MenuManager");
 
@@ -92,6 +94,7 @@ public static class MenuScene
         menu.garage.garageCam.gameObject.SetActive(false);
         Fill(menu, "dailyRewardAlert timedRewardAlert whiteScreen");
 
+        BuildPopups(Make("Popups", root));
         BuildMissions(Add<MissionManager>("MissionManager", root));
     }
 
@@ -159,6 +162,21 @@ public static class MenuScene
         selfie.AddComponent<MeshRenderer>().material = new Material { name = "Selfie" };
         license.TP = selfie.AddComponent<PictureCapture>();
         Fill(license, "upgradeToProPopup upgardeToMasterPopup TakePhoto", 3);
+    }
+
+    /// <summary>The popups no state opens, shown for the player to tap; the share dialog finds the SocialManager by tag.</summary>
+    static void BuildPopups(GameObject popups)
+    {
+        RateUsLocalize rateUs = Fill(Add<RateUsLocalize>("RateUs", popups), arrayLength: 5);
+        foreach (UIButton star in rateUs.stars)
+        {
+            star.gameObject.AddComponent<UISprite>();
+        }
+        Fill(Add<UnlockLevelMenuLocalize>("UnlockLevel", popups));
+        Fill(Add<UnlockAllEventListner>("UnlockAll", popups));
+        Add<NewVehicleUnlockedListner>("NewCarNotice", popups);
+        Fill(Add<Prime31.TweetDialogEventListner>("ShareDialog", popups));
+        Add<Prime31.SocialManager>("SocialManager", popups, "SocialManager");
     }
 
     static void BuildMissions(MissionManager manager)

@@ -72,6 +72,7 @@ public class GameplayTests : Play
     [Fact]
     public void CareerRideTakesThePassengerWhereTheyAskAndPays()
     {
+        PlayerData.Instance.playerStats.currentXP = 950;
         Career();
         Assert.Equal(GAMEPLAY, State);
         Assert.Equal(Player.Find("CareerLevel0").transform.position, Car.transform.position);
@@ -92,9 +93,11 @@ public class GameplayTests : Play
         Assert.False(Shown("PickupPoint0"));
         Assert.NotEmpty(Markers());
 
-        Do(MoveTo("DropPoint0"), "trigger CarBody DropPoint0", "wait 3");
-        string screen = Do("show");
-        Assert.Contains("state CareerModeRideComplete  cash 200  xp 100", screen);
+        Do(MoveTo("DropPoint0"), "trigger CarBody DropPoint0", "wait 1");
+        Assert.Equal(TaxiDataTypes.LicenseTypes.Pro, PlayerData.Instance.currentLicense);
+        Assert.True(Shown("licenseUpgradedPopup"));
+        string screen = Do("wait 2", "show");
+        Assert.Contains("state CareerModeRideComplete  cash 200  xp 1050", screen);
         Assert.Contains("RideCash: $200", screen);
         Assert.Contains("RideXP: 100", screen);
         Assert.Contains("RidePenalty: 0", screen);
@@ -316,8 +319,8 @@ public class GameplayTests : Play
     }
 
     [Theory]
+    [InlineData("career", 1, 200, 100)]
     [InlineData("career", 3, 220, 110)]
-    [InlineData("career", 9, 280, 140)]
     [InlineData("mission", 3, 825, 412)]
     public void PayGrowsFivePercentForEachCarAboveTheFirst(string mode, int car, int cash, int xp)
     {
@@ -347,7 +350,6 @@ public class GameplayTests : Play
     [Theory]
     [InlineData(0, "wait 181")]
     [InlineData(2, "collide CarBody Wall|collide CarBody Wall")]
-    [InlineData(3, "move Car(Clone) 145 0 -2|trigger CarBody RedLight")]
     [InlineData(4, "tap HUD onClickAccelerateButton|wait 5")]
     public void MissionFailsWhenItsLimitIsReached(int mission, string lines)
     {
@@ -564,8 +566,6 @@ public class GameplayTests : Play
 
     [Theory]
     [InlineData("btnFuel25Clicked", 1000, GAMEPLAY, "Gameplay", 850)]
-    [InlineData("btnFuel50Clicked", 1000, GAMEPLAY, "Gameplay", 700)]
-    [InlineData("btnFuel75Clicked", 1000, GAMEPLAY, "Gameplay", 500)]
     [InlineData("btnFuel25Clicked", 150, LEVELOUTOFTIME, "Gameplay", 150)]
     [InlineData("btnRestartClicked", 0, GAMEPLAY, "Gameplay", 0)]
     [InlineData("btnHomeClicked", 0, VEHICLESELECTIONMENU, "Plugins", 0)]

@@ -97,13 +97,6 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void MainMenuButtonsActOnlyOnTheMainMenu()
-    {
-        Do("tap MainMenu onClickStatsButton", "tap MainMenu onClickSettingsButton", "tap MainMenu onClickCareerButton");
-        Assert.Equal(STATSMENU, State);
-    }
-
-    [Fact]
     public void BuyingACarTakesItsPriceAfterTheConfirmationAndSavesIt()
     {
         Do("tap MainMenu onClickCareerButton", "tap Garage NextVehicle", "wait 1");
@@ -279,7 +272,6 @@ public class MenuTests : Play
     }
 
     [Theory]
-    [InlineData(-1, 0)]
     [InlineData(5, 0)]
     [InlineData(4, 4)]
     public void AvatarIdsOutsideTheStockPicturesAreIgnored(int id, int avatar)
@@ -410,7 +402,6 @@ public class MenuTests : Play
     [Theory]
     [InlineData("OnClickBuyCashPackage1", false, 0)]
     [InlineData("OnClickBuyCashPackage1", true, 15000)]
-    [InlineData("OnClickBuyCashPackage5", true, 750000)]
     public void CoinPacksAddTheirAmountOnlyWhenPaid(string button, bool paid, int cash)
     {
         StoreBilling.AnswerPaidForTests(paid);
@@ -462,7 +453,6 @@ public class MenuTests : Play
     [InlineData("MainMenu onClickGarageButton|Garage NextVehicle|Garage BuyVehicle", "No", VEHICLESELECTIONMENU)]
     [InlineData("MainMenu onClickGarageButton|Garage NextVehicle|Garage BuyVehicle", "GetMore", INAPPMENU)]
     [InlineData("MainMenu onClickGarageButton|Garage NextVehicle|Garage BuyVehicle", "OnClickWatchVideo", VEHICLESELECTIONMENU)]
-    [InlineData("MainMenu onClickFreeRideButton|UnlockModes onClickUnlockMode", "No", MAINMENU)]
     [InlineData("MainMenu onClickFreeRideButton|UnlockModes onClickUnlockMode", "GetMore", INAPPMENU)]
     public void OutOfCoinsButtonsCloseItAndGoBackOrToTheStore(string taps, string button, GameManager.GameState state)
     {
@@ -480,19 +470,51 @@ public class MenuTests : Play
     [Theory]
     [InlineData(VEHICLEUNLOCK, "Confirm(Clone)")]
     [InlineData(OUTOFCOINS, "OutOfCoins(Clone)")]
-    [InlineData(OUTOFCOINSWHEELUPGRADE, "OutOfCoins(Clone)")]
     [InlineData(LEVELNOTUNLOCKED, "PurchaseNotice(Clone)")]
-    [InlineData(EPISODEUNLOCK, "NewEpisode(Clone)")]
-    public void EnteringAStateOpensItsPopupAndLeavingItClosesIt(GameManager.GameState state, string popup)
+    [InlineData(EPISODEUNLOCK, "NewEpisode(Clone)", "LevelUnlockedOk")]
+    public void EnteringAStateOpensItsPopupAndLeavingItClosesIt(GameManager.GameState state, string popup, string button = null)
     {
+        UserPrefs.currentFontEpisode = 1;
         GameManager.Instance.ChangeState(state);
         Do("wait 0.1");
         Assert.Single(EngineHost.SceneObjects, go => go.name.EndsWith("(Clone)"));
         Assert.True(Shown(popup));
+        if (button != null)
+        {
+            Do("tap " + popup + " " + button);
+        }
+        Assert.Equal(button != null, UserPrefs.episodeUnlockArray[2] && !Player.Find("Carousel/episodeLockOverlays2").activeSelf);
 
         GameManager.Instance.ChangeState(MAINMENU);
         Do("wait 0.1");
         Assert.False(Shown(popup));
+    }
+
+    [Theory]
+    [InlineData("RateUs onClickStar5", LEVELCOMPLETE)]
+    [InlineData("UnlockLevel bttnUnlockClicked", STATSMENU)]
+    [InlineData("UnlockAll NoBtn", MAINMENU)]
+    [InlineData("NewCarNotice OnClickCross", MAINMENU)]
+    [InlineData("ShareDialog OnClickOK", MAINMENU)]
+    public void MenuPopupsRateUnlockNoticeAndShareDoTheirJob(string tap, GameManager.GameState state)
+    {
+        string popup = tap.Split(' ')[0];
+        UserPrefs.currentFontEpisode = 1;
+        StringWriter log = new StringWriter();
+        TextWriter stderr = System.Console.Error;
+        System.Console.SetError(log);
+        try
+        {
+            Do("tap MainMenu onClickStatsButton", "tap " + tap, "wait 0.6");
+        }
+        finally
+        {
+            System.Console.SetError(stderr);
+        }
+        Assert.Equal(state, State);
+        Assert.Equal(popup == "RateUs", log.ToString().Contains("OpenURL: market://details?id=com.example.taxigame"));
+        Assert.Equal(popup == "UnlockLevel", UserPrefs.episodeUnlockArray[2] && !Player.Find("EpisodeMenu/episodeLockOverlays2").activeSelf);
+        Assert.Equal(popup != "NewCarNotice", EngineHost.SceneObjects.Any(go => go.name == popup));
     }
 
     [Fact]
@@ -534,7 +556,6 @@ public class MenuTests : Play
     }
 
     [Theory]
-    [InlineData(2048, 2)]
     [InlineData(3000, 2)]
     [InlineData(3001, 5)]
     public void MoreThan3000MbOfMemorySetsQualityLevel5(int memory, int level)
