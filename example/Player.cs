@@ -5,16 +5,18 @@ using System.Reflection;
 using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
+using Object = UnityEngine.Object;
 
 /// <summary>
 /// The host's part of play: registers the two scenes, loads the menu scene and turns each typed
-/// line into a tap, key, wait, trigger, collision, move or tilt, or prints what the screen shows.
+/// line into a tap, key, wait, trigger, collision, move, tilt or wheel drag, or prints what the
+/// screen shows.
 /// </summary>
 public static class Player
 {
     public const string Commands =
         "tap <object> <method> [arg] | key escape | wait <seconds> | trigger <a> <b> | collide <a> <b> | " +
-        "move <object> <x> <y> <z> | type <object> <text> | tilt <x> | show";
+        "move <object> <x> <y> <z> | type <object> <text> | tilt <x> | wheel <degrees> | show";
 
     /// <summary>Registers the scenes and prefabs and loads the menu scene, as the player starts.</summary>
     public static void Start()
@@ -68,6 +70,11 @@ public static class Player
                     return string.Empty;
                 case "tilt":
                     EngineHost.Acceleration = new Vector3(Number(words[1]), 0f, 0f);
+                    return string.Empty;
+                case "wheel":
+                    RCC_UISteeringWheelController wheel = Object.FindObjectOfType<RCC_UISteeringWheelController>();
+                    wheel.steeringWheelAngle = Number(words[1]);
+                    wheel.steeringWheelPressed = wheel.steeringWheelAngle != 0f;
                     return string.Empty;
                 case "show":
                     return Screen();

@@ -433,7 +433,7 @@ public class GameplayTests : Play
     [Theory]
     [InlineData("ChangeControlToTouch", "tap HUD onClickLeftButon", -1f)]
     [InlineData("ChangeControlToTilt", "tilt -0.1", -0.5f)]
-    [InlineData("ChangeControlToSteer", "tap HUD onClickLeftButon", 0f)]
+    [InlineData("ChangeControlToSteer", "wheel -135", -0.5f)]
     public void SteeringFollowsTheChosenControls(string controls, string input, float steer)
     {
         Career();
