@@ -1,13 +1,11 @@
 // Stand-in for the Unity engine's UI (UnityEngine.UI, UnityEngine.Events): Text, Image, Button, Slider
 // and InputField holding their values, and UnityEvent listener lists. Nothing is drawn; a host
-// "clicks" with button.onClick.Invoke() and ends an edit with inputField.onEndEdit.Invoke(text).
+// ends an edit with inputField.onEndEdit.Invoke(text).
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
-
     public delegate void UnityAction<T0>(T0 arg0);
 
     /// <summary>
@@ -34,20 +32,6 @@ namespace UnityEngine.Events
         }
     }
 
-    /// <summary>An event without an argument.</summary>
-    public class UnityEvent : UnityEventBase
-    {
-        public void AddListener(UnityAction call)
-        {
-            calls.Add(call);
-        }
-
-        public void Invoke()
-        {
-            Call();
-        }
-    }
-
     /// <summary>An event with one argument.</summary>
     public abstract class UnityEvent<T0> : UnityEventBase
     {
@@ -67,20 +51,14 @@ namespace UnityEngine.UI
 {
     using UnityEngine.Events;
 
-    /// <summary>Base of drawn UI elements: a colour.</summary>
-    public class Graphic : MonoBehaviour
-    {
-        public Color color = Color.white;
-    }
-
     /// <summary>A UI text.</summary>
-    public class Text : Graphic
+    public class Text : MonoBehaviour
     {
         public string text = string.Empty;
     }
 
     /// <summary>A UI image showing a sprite.</summary>
-    public class Image : Graphic
+    public class Image : MonoBehaviour
     {
         public Sprite sprite;
     }
@@ -99,28 +77,20 @@ namespace UnityEngine.UI
         }
     }
 
-    /// <summary>A UI button; onClick holds its listeners.</summary>
+    /// <summary>A UI button.</summary>
     public class Button : Selectable
     {
-        public class ButtonClickedEvent : UnityEvent
-        {
-        }
-
-        public ButtonClickedEvent onClick = new ButtonClickedEvent();
     }
 
-    /// <summary>A UI slider; value stays between minValue and maxValue.</summary>
+    /// <summary>A UI slider; value stays between 0 and 1.</summary>
     public class Slider : Selectable
     {
         private float current;
 
-        public float minValue;
-        public float maxValue = 1f;
-
         public float value
         {
-            get { return Mathf.Clamp(current, minValue, maxValue); }
-            set { current = Mathf.Clamp(value, minValue, maxValue); }
+            get { return current; }
+            set { current = Mathf.Clamp01(value); }
         }
     }
 

@@ -12,11 +12,6 @@ namespace UnityEngine
             get { return 0; }
         }
 
-        public bool isPlaying
-        {
-            get { return playing; }
-        }
-
         public override int width
         {
             get { return playing ? 640 : 16; }
@@ -30,11 +25,6 @@ namespace UnityEngine
         public void Play()
         {
             playing = true;
-        }
-
-        public void Stop()
-        {
-            playing = false;
         }
 
         public Color[] GetPixels()
