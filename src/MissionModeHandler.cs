@@ -245,8 +245,6 @@ public class MissionModeHandler : MonoBehaviour {
 		// Shows the cash earned so far, for example a target of 1000 with 400 still to earn shows
 		// 600.
 		hud.updateCashLabel(MissionManager.Instance.Missions[currentMission].cashTarget - cashToEarn);
-
-        missionCompleteCheck();
     }
 
     public void incrementSignalCount()

@@ -231,6 +231,7 @@ public class PassengerHandler : MonoBehaviour
             TempPassengerPosition = SceneManagerScript.Instance.currentVehicle.GetComponent<VehicleHandler>().PassengerPosition;
             CurrentPassenger.gameObject.SetActive(true);
             CurrentPassenger.GetOutOfCar(path);
+            PlayerData.Instance.playerStats.customersServed++;
 
             if (Constants.GameMode == Constants.GAME_MODE.CAREER)
             {
@@ -248,7 +249,6 @@ public class PassengerHandler : MonoBehaviour
                 PlayerData.Instance.AddXP(cashEarned / 2);
             }
 
-            PlayerData.Instance.playerStats.customersServed++;
             SceneManagerScript.Instance.updatePassengerCount();
 
             if (Constants.GameMode == Constants.GAME_MODE.MISSION)

@@ -43,6 +43,11 @@ public class RingsManager : MonoBehaviour
 			isAllRingsCollected=true;
 		}
 
+		if(currentRing==rings.Length)
+		{
+			return;
+		}
+
 		// After the increment, the new current ring is the one shown.
 		rings[currentRing].SetActive(true);
 		SetRingMaterial();

@@ -443,7 +443,7 @@ public class VehicleMenuManager : MonoBehaviour
     public void OnClickRimUpGradeYesButton()
     {
         // Needs selectedWheel set by OnClickChangeRim. On success the price is deducted and the
-        // rim is marked owned; the lock markers, header and popup refresh either way.
+        // rim is marked owned and saved; the lock markers, header and popup refresh either way.
         int rimPrice = VehicleManager.Instance.vehiclesDataArray[UserPrefs.currentVehicle - 1].upgradesData.wheelUnlockPrice[selectedWheel];
         if (SingeltonBase<PlayerData>.Instance.playerStats.currentCash >= rimPrice)
         {
@@ -451,6 +451,7 @@ public class VehicleMenuManager : MonoBehaviour
             SingeltonBase<PlayerData>.Instance.SubtractCoins(VehicleManager.Instance.vehiclesDataArray[UserPrefs.currentVehicle - 1].upgradesData.wheelUnlockPrice[selectedWheel]);
 
             VehicleManager.Instance.vehiclesDataArray[UserPrefs.currentVehicle - 1].upgradesData.wheelUnlocked[selectedWheel] = true;
+            VehicleManager.Instance.vehiclesDataArray[UserPrefs.currentVehicle - 1].RefreshStatus();
         }
         else
         {

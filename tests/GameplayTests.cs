@@ -104,6 +104,7 @@ public class GameplayTests : Play
         Assert.Contains("PassengersLabel: 1", screen);
         Assert.Contains("CashLabel: 200", screen);
         Assert.Equal(1, PlayerData.Instance.playerStats.customersServed);
+        Assert.Equal(1, PreviewLabs.PlayerPrefs.GetInt("playerCustomersServed"));
         Assert.Empty(Markers());
 
         Do("tap HUD CloseRideCompletePopup", "wait 2");
@@ -277,6 +278,8 @@ public class GameplayTests : Play
         Do("trigger CarBody Ring1", "trigger CarBody Ring2");
         Assert.True(Shown("Ring3"));
         Assert.True(RingsManager.isAllRingsCollected);
+        Do("trigger CarBody Ring3");
+        Assert.False(Shown("Ring3"));
     }
 
     [Fact]
@@ -379,14 +382,18 @@ public class GameplayTests : Play
     }
 
     [Fact]
-    public void CashSpreeCountsEachDeliveryTowardsItsTarget()
+    public void CashSpreeCountsEachDeliveryTowardsItsTargetAndPaysOnceOnReachingIt()
     {
+        MissionManager.Instance.Missions[1].cashTarget = 300;
         Mission(1);
         Ride();
         Ride();
         Assert.Equal("200", Label("CashLabel"));
         Assert.Equal(0, Cash);
         Assert.Equal(GAMEPLAY, State);
+        Ride();
+        Assert.Equal(LEVELCOMPLETE, State);
+        Assert.Equal(500, Cash);
     }
 
     [Fact]
@@ -417,6 +424,7 @@ public class GameplayTests : Play
         Vector3[] corners = junction == ""
             ? new[] { Car.transform.position, drop.position + drop.forward * 10f }
             : new[] { Car.transform.position, Player.Find(junction).transform.position, drop.position + drop.forward * 10f };
+        Assert.NotEmpty(Markers());
         foreach (Vector3 marker in Markers())
         {
             float off = Enumerable.Range(1, corners.Length - 1).Min(i => OffSegment(marker, corners[i - 1], corners[i]));

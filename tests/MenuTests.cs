@@ -201,28 +201,30 @@ public class MenuTests : Play
         Assert.Equal(2000, Cash);
         Assert.Equal(Car(1).vehicleBodyColors[3], Get<GarageVehicleScript>("Car1").bodyColor[0].GetColor("_Color"));
 
-        Do("tap Garage OnClickWheelRimButton", "tap Garage OnClickChangeRim 1", "tap Garage OnClickChangeRim 1");
-        Assert.Equal(1, Car(1).upgradesData.currentWheel);
-        Assert.Equal(1500, Cash);
-        Assert.Same(VehicleManager.Instance.WheelTextures[1], Get<GarageVehicleScript>("Car1").tires[0].material.mainTexture);
-
         Do("type PlateField TAXI42");
         Assert.Equal("TAXI42", Car(1).registrationText);
         Assert.Equal("TAXI42", Get<TextMesh>("Car1/NumberPlate").text);
 
         Do("tap Garage OnClickRepair");
         Assert.Equal(1f, Car(1).health);
-        Assert.Equal(1200, Cash);
+        Assert.Equal(1700, Cash);
         Assert.False(Shown("Repair"));
+
+        Do("tap Garage OnClickWheelRimButton", "tap Garage OnClickChangeRim 1");
+        Assert.Equal(1200, Cash);
 
         Restart();
         Assert.Equal(3, Car(1).upgradesData.currentColor);
-        Assert.Equal(1, Car(1).upgradesData.currentWheel);
         Assert.True(Car(1).upgradesData.colorUnlocked[3]);
         Assert.True(Car(1).upgradesData.wheelUnlocked[1]);
         Assert.Equal("TAXI42", Car(1).registrationText);
         Assert.Equal(1f, Car(1).health);
         Assert.Equal(1200, Cash);
+
+        Do("tap MainMenu onClickGarageButton", "tap Garage OnClickWheelRimButton", "tap Garage OnClickChangeRim 1");
+        Assert.Equal(1, Car(1).upgradesData.currentWheel);
+        Assert.Equal(1200, Cash);
+        Assert.Same(VehicleManager.Instance.WheelTextures[1], Get<GarageVehicleScript>("Car1").tires[0].material.mainTexture);
     }
 
     [Fact]
@@ -500,17 +502,7 @@ public class MenuTests : Play
     {
         string popup = tap.Split(' ')[0];
         UserPrefs.currentFontEpisode = 1;
-        StringWriter log = new StringWriter();
-        TextWriter stderr = System.Console.Error;
-        System.Console.SetError(log);
-        try
-        {
-            Do("tap MainMenu onClickStatsButton", "tap " + tap, "wait 0.6");
-        }
-        finally
-        {
-            System.Console.SetError(stderr);
-        }
+        Do("tap MainMenu onClickStatsButton", "tap " + tap, "wait 0.6");
         Assert.Equal(state, State);
         Assert.Equal(popup == "RateUs", log.ToString().Contains("OpenURL: market://details?id=com.example.taxigame"));
         Assert.Equal(popup == "UnlockLevel", UserPrefs.episodeUnlockArray[2] && !Player.Find("EpisodeMenu/episodeLockOverlays2").activeSelf);

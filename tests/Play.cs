@@ -15,8 +15,13 @@ public abstract class Play : IDisposable
 {
     protected readonly string saveFolder = Path.Combine(Path.GetTempPath(), "taxi-tests-" + Guid.NewGuid().ToString("N"));
 
+    /// <summary>The game's log (Unity's console) while the test runs.</summary>
+    protected readonly StringWriter log = new StringWriter();
+    readonly TextWriter stderr = Console.Error;
+
     protected Play()
     {
+        Console.SetError(log);
         EngineHost.PersistentDataPath = saveFolder;
         StoreBilling.AnswerPaidForTests(false);
         ResetStatics();
@@ -91,12 +96,14 @@ public abstract class Play : IDisposable
         {
             output = Player.Do(line);
             Assert.DoesNotContain("error:", output);
+            Assert.DoesNotContain("Exception:", log.ToString());
         }
         return output;
     }
 
     public void Dispose()
     {
+        Console.SetError(stderr);
         StoreBilling.AnswerPaidForTests(false);
         EngineHost.Reset();
         Directory.Delete(saveFolder, true);
