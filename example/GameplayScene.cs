@@ -329,7 +329,7 @@ public static class GameplayScene
         redLight.GetComponent<Collider>().isTrigger = true;
         redLight.AddComponent<RedLightTrigger>().hud = hud;
         GameObject trafficLight = SceneKit.At(SceneKit.Make("TrafficLight0"), 150f, 0f, -6f);
-        trafficLight.AddComponent<TSTrafficLight>();
+        trafficLight.AddComponent<TSTrafficLight>().nearPlayer = (near, lamp) => hud.NearToSignal?.Invoke(near, lamp);
         trafficLight.AddComponent<TrafficLightsCounter>();
 
         RingsManager rings = SceneKit.Add<RingsManager>("Rings");

@@ -16,7 +16,7 @@ public static class Player
 {
     public const string Commands =
         "tap <object> <method> [arg] | key escape | wait <seconds> | trigger <a> <b> | collide <a> <b> | " +
-        "move <object> <x> <y> <z> | type <object> <text> | tilt <x> | wheel <degrees> | show";
+        "move <object> <x> <y> <z> | type <object> <text> | tilt <x> | wheel <degrees> | show [object]";
 
     /// <summary>Registers the scenes and prefabs and loads the menu scene, as the player starts.</summary>
     public static void Start()
@@ -76,6 +76,8 @@ public static class Player
                     wheel.steeringWheelAngle = Number(words[1]);
                     wheel.steeringWheelPressed = wheel.steeringWheelAngle != 0f;
                     return string.Empty;
+                case "show" when words.Length > 1:
+                    return words[1] + (Find(words[1]).activeInHierarchy ? ": on\n" : ": off\n");
                 case "show":
                     return Screen();
                 default:

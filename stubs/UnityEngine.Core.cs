@@ -869,6 +869,7 @@ namespace UnityEngine
         public static void SetQualityLevel(int index, bool applyExpensiveChanges)
         {
             level = Math.Max(0, Math.Min(5, index));
+            Debug.Log("QualitySettings.SetQualityLevel: " + level);
         }
     }
 }

@@ -47,6 +47,7 @@ namespace UnityEngine
             Input.down.Clear();
             Input.tilt = Vector3.zero;
             QualitySettings.level = 2;
+            Debug.Log("SystemInfo: " + SystemMemorySize + " MB of memory; QualitySettings: level " + QualitySettings.level);
         }
 
         /// <summary>Registers a scene; its index (Application.loadedLevel, LoadLevel(int)) is the registration order.</summary>
@@ -124,8 +125,15 @@ namespace UnityEngine
             Engine.Contact(a, b, "OnCollisionEnter", true);
         }
 
-        /// <summary>SystemInfo.systemMemorySize in MB.</summary>
-        public static int SystemMemorySize { get; set; } = 2048;
+        /// <summary>SystemInfo.systemMemorySize in MB: UNITY_SYSTEM_MEMORY_MB, else this machine's memory.</summary>
+        public static int SystemMemorySize
+        {
+            get
+            {
+                return int.TryParse(Environment.GetEnvironmentVariable("UNITY_SYSTEM_MEMORY_MB"), out int mb)
+                    ? mb : (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes >> 20);
+            }
+        }
 
         /// <summary>Application.persistentDataPath: UNITY_PERSISTENT_DATA_PATH, else ~/.local/share/TaxiGame.</summary>
         public static string PersistentDataPath

@@ -523,16 +523,22 @@ public class GameplayTests : Play
         Assert.True(Shown("BottomPanel"));
     }
 
-    [Theory]
-    [InlineData(true, "Red", true, true)]
-    [InlineData(true, "Green", false, false)]
-    [InlineData(false, "Red", false, false)]
-    public void TrafficLightIconShowsARedLightAhead(bool near, string colour, bool icon, bool red)
+    [Fact]
+    public void TrafficLightIconShowsARedLightAheadAndFollowsItsLamp()
     {
         Career();
-        SceneManagerScript.Instance.hud.NearToSignal(near, colour);
-        Assert.Equal(icon, Shown("SignalIcon"));
-        Assert.Equal(red, Shown("RedOn"));
+        Do("move Car(Clone) 150 0 -2");
+        Assert.True(Shown("SignalIcon"));
+        Assert.True(Shown("RedOn") && !Shown("GreenOn"));
+
+        Do("wait 10");
+        Assert.True(Shown("SignalIcon"));
+        Assert.True(Shown("GreenOn") && !Shown("RedOn"));
+
+        Do("move Car(Clone) 80 0 -2");
+        Assert.False(Shown("SignalIcon"));
+        Do("move Car(Clone) 150 0 -2");
+        Assert.False(Shown("SignalIcon"));
     }
 
     [Theory]
@@ -543,6 +549,8 @@ public class GameplayTests : Play
         UserPrefs.isTraffic = traffic;
         Career();
         Assert.Equal(traffic, Get<TSTrafficLight>("TrafficLight0").enabled);
+        Do("move Car(Clone) 150 0 -2");
+        Assert.Equal(traffic, Shown("SignalIcon"));
     }
 
     [Theory]

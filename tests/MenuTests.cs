@@ -548,11 +548,11 @@ public class MenuTests : Play
     }
 
     [Theory]
-    [InlineData(3000, 2)]
-    [InlineData(3001, 5)]
-    public void MoreThan3000MbOfMemorySetsQualityLevel5(int memory, int level)
+    [InlineData("3000", 2)]
+    [InlineData("3001", 5)]
+    public void MoreThan3000MbOfMemorySetsQualityLevel5(string memory, int level)
     {
-        EngineHost.SystemMemorySize = memory;
+        System.Environment.SetEnvironmentVariable("UNITY_SYSTEM_MEMORY_MB", memory);
         EngineHost.PersistentDataPath = Path.Combine(saveFolder, "device");
         try
         {
@@ -561,7 +561,7 @@ public class MenuTests : Play
         }
         finally
         {
-            EngineHost.SystemMemorySize = 2048;
+            System.Environment.SetEnvironmentVariable("UNITY_SYSTEM_MEMORY_MB", null);
         }
     }
 

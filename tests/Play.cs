@@ -103,9 +103,9 @@ public abstract class Play : IDisposable
 
     public void Dispose()
     {
-        Console.SetError(stderr);
         StoreBilling.AnswerPaidForTests(false);
         EngineHost.Reset();
+        Console.SetError(stderr);
         Directory.Delete(saveFolder, true);
     }
 }
