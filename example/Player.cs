@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -17,6 +18,38 @@ public static class Player
     public const string Commands =
         "tap <object> <method> [arg] | key escape | wait <seconds> | trigger <a> <b> | collide <a> <b> | " +
         "move <object> <x> <y> <z> | type <object> <text> | tilt <x> | wheel <degrees> | show [object]";
+
+    /// <summary>
+    /// What a tap reaches: each object's handlers that a button of its screen is bound to (README's
+    /// tables show the same list). "Method a-b" is a row of buttons passing the numbers a to b;
+    /// "Method value" a button passing that value.
+    /// </summary>
+    public static readonly Dictionary<string, string> Buttons = new Dictionary<string, string>
+    {
+        ["MainMenu"] = "onClickCareerButton, onClickFreeRideButton, onClickMissionsButton, onClickGarageButton, onClickSettingsButton, onClickFreeCashButton, onClickInAppButton, onClickStatsButton, onClickLicenseButton, onClickDailyRewardsButton, OnPressBackButton",
+        ["UnlockModes"] = "onClickUnlockMode, onClickCancel, onClickWatchVideo",
+        ["Garage"] = "NextVehicle, PreviousVehicle, BuyVehicle, Play, Back, OnClickColourButton, OnClickWheelRimButton, OnClickChangeColour 0-4, OnClickChangeRim 0-5, OnClickRepair, onClickFreeCashButton, onClickInAppButton, Shop, FreeCoins",
+        ["Settings"] = "ToggleSound, OnClickManualTransmission, OnClickAutomaticTransmission, OnClickKMPH, OnClickMPH, ChangeControlToSteer, ChangeControlToTilt, ChangeControlToTouch, HideMenu",
+        ["License"] = "OnClickChangeAvatar 0-4, OnClickUpgradeLicense, OnClickBuyUpgardeToPro, OnClickBuyUpgardeToMaster, OnClickDontBuyLicenseUpgrade, OnClickOpenCamera, OnClickTakePhoto, HideMenu",
+        ["Stats"] = "HideMenu",
+        ["Missions"] = "OnClickMission 0-5, Back",
+        ["FreeCash"] = "twitterReward, facebookReward, reviewReward, videoReward, Back",
+        ["Store"] = "OnClickBuyCash, OnClickSpecialOffers, OnClickFreeRewards, OnClickBuyCashPackage1, OnClickBuyCashPackage2, OnClickBuyCashPackage3, OnClickBuyCashPackage4, OnClickBuyCashPackage5, OnClickSpecialPackage1, OnClickSpecialPackage2, OnClickSpecialPackage3, OnClickSpecialPackage4, OnClickSpecialPackage5, OnClickFreeCashPackage1, OnClickFreeCashPackage2, OnClickFreeCashPackage3, OnClickFreeCashPackage4, Back",
+        ["DailyRewards"] = "Back",
+        ["OutOfCoins(Clone)"] = "No, GetMore, OnClickWatchVideo",
+        ["Confirm(Clone)"] = "YesClicked, NoClicked",
+        ["PurchaseNotice(Clone)"] = "OnClickCross",
+        ["NewEpisode(Clone)"] = "LevelUnlockedOk",
+        ["RateUs"] = "onClickStar1, onClickStar2, onClickStar3, onClickStar4, onClickStar5, NeverClicked, SkipClicked, ReviewClicked, LaterClicked",
+        ["UnlockLevel"] = "bttnUnlockClicked, btnCloseClicked, OnClickWatchVideo",
+        ["UnlockAll"] = "YesBtnClicked, NoBtn",
+        ["NewCarNotice"] = "OnClickCross",
+        ["ShareDialog"] = "OnClickOK, OnClickClose, postTweet",
+        ["HUD"] = "onClickAccelerateButton, onReleaseAccelerateButton, onClickBreakButton, onReleaseBreakButton, onClickLeftButon, onReleaseLeftButton, onClickRightButton, onReleaseRightButton, onPressTurnLeft true, onReleaseTurnLeft, onPressTurnRight true, onReleaseTurnRight, onClickGear, onClickEngine, onClickHorn, onReleaseHorn, OnClickLeftIndicator, OnClickRightIndicator, OnClickHazardButton, onClickLeftIndi, onClickRightIndi, onClickHazard, onClickPauseButton, OnClickChangeCameraAngle, increaseHeight, decreaseHeight, increaseDistance, decreaseDistance, OnClickRespawnButton, OnClickForwardButton, CloseRideCompletePopup, OnClickShowMissionObjectivePopup, OnClickNextTutorial, OnClickSkipTutorial, OnClickStartTutorialClose",
+        ["PauseMenu(Clone)"] = "onClickResume, onClickRestart, onClickExit, ChangeControlToSteer, ChangeControlToTilt, ChangeControlToTouch, ToggleSound",
+        ["OutOfTime(Clone)"] = "btnFuel25Clicked, btnFuel50Clicked, btnFuel75Clicked, btnRestartClicked, btnHomeClicked, btnSkipClicked",
+        ["SkipLevel(Clone)"] = "onClickSkip, onClickNo",
+    };
 
     /// <summary>Registers the scenes and prefabs and loads the menu scene, as the player starts.</summary>
     public static void Start()
@@ -114,9 +147,29 @@ public static class Player
         return float.Parse(word, CultureInfo.InvariantCulture);
     }
 
-    /// <summary>Calls the public method of a script on an active object, as a button bound to it would.</summary>
+    /// <summary>Whether a button of the object's screen is bound to the method with that argument (or none).</summary>
+    static bool Bound(string name, string method, string arg)
+    {
+        return Buttons.TryGetValue(name, out string handlers) && handlers.Split(", ").Any(handler =>
+        {
+            string[] words = handler.Split(' ');
+            if (words[0] != method || words.Length == 1)
+            {
+                return words[0] == method && arg == null;
+            }
+            string[] range = words[1].Split('-');
+            return range.Length == 1 ? arg == words[1]
+                : int.TryParse(arg, out int n) && n >= int.Parse(range[0]) && n <= int.Parse(range[1]);
+        });
+    }
+
+    /// <summary>Calls the handler of a script on an active object, as the button bound to it would.</summary>
     static string Tap(GameObject go, string method, string arg)
     {
+        if (!Bound(go.name, method, arg))
+        {
+            return "error: no button of " + go.name + " is bound to " + method + (arg == null ? "" : " " + arg) + "\n";
+        }
         if (!go.activeInHierarchy)
         {
             return "error: " + go.name + " is not on screen\n";
@@ -127,7 +180,7 @@ public static class Player
                 .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
             if (m != null && script.enabled)
             {
-                object[] args = arg == null ? new object[0] : new[] { Convert(arg, m.GetParameters()[0].ParameterType) };
+                object[] args = arg == null ? new object[0] : new[] { System.Convert.ChangeType(arg, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
                 try
                 {
                     m.Invoke(script, args);
@@ -141,19 +194,6 @@ public static class Player
             }
         }
         throw new MissingMethodException("no " + method + " on " + go.name);
-    }
-
-    static object Convert(string arg, Type type)
-    {
-        if (type.IsEnum)
-        {
-            return Enum.Parse(type, arg);
-        }
-        if (type == typeof(string))
-        {
-            return arg;
-        }
-        return System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
     }
 
     /// <summary>False under a hidden canvas: a turned-off Canvas or a see-through CanvasGroup.</summary>

@@ -562,8 +562,9 @@ public class GameplayTests : Play
     {
         PlayerData.Instance.playerStats.currentCash = 1000;
         Career();
-        Do("trigger CarBody ParkingLot_OutOfTime", "wait 2", "tap OutOfTime(Clone) btnFuel25Clicked",
-            "tap Car(Clone) Revive", "wait " + seconds, "trigger CarBody ParkingLot_Complete", "wait 2");
+        Do("trigger CarBody ParkingLot_OutOfTime", "wait 2", "tap OutOfTime(Clone) btnFuel25Clicked");
+        Get<WheelControllerGenericNew>("Car(Clone)").Revive();
+        Do("wait " + seconds, "trigger CarBody ParkingLot_Complete", "wait 2");
         Assert.Equal(LEVELCOMPLETE, State);
         Assert.Equal(stars, UserPrefs.starsAgainstLevel[0]);
         Assert.Equal(bonus, UserPrefs.timeBonus);

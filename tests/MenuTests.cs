@@ -138,7 +138,8 @@ public class MenuTests : Play
     [Fact]
     public void PlayOnAnUnlockedHealthyCarShowsTheLoadingScreenAndLoadsTheGame()
     {
-        Do("tap MainMenu onClickCareerButton", "tap Garage Play", "tap Spinner SetText Loading taxi");
+        Do("tap MainMenu onClickCareerButton", "tap Garage Play");
+        Get<SpinnerMenuHandler>("Spinner").SetText("Loading taxi");
         Assert.Equal(LOADING, State);
         Assert.True(Shown("Loading"));
         Assert.Equal("Loading taxi", Label("Spinner/textLbl"));
@@ -278,7 +279,8 @@ public class MenuTests : Play
     [InlineData(4, 4)]
     public void AvatarIdsOutsideTheStockPicturesAreIgnored(int id, int avatar)
     {
-        Do("tap MainMenu onClickLicenseButton", "tap License OnClickChangeAvatar " + id);
+        Do("tap MainMenu onClickLicenseButton");
+        Get<LicenseMenuEventListener>("License").OnClickChangeAvatar(id);
         Assert.Equal(avatar, Profile.currentAvatar);
         Assert.Same(Profile.AvatarImages[avatar], Get<Image>("Photo0").sprite);
     }
@@ -563,6 +565,21 @@ public class MenuTests : Play
         {
             System.Environment.SetEnvironmentVariable("UNITY_SYSTEM_MEMORY_MB", null);
         }
+    }
+
+    [Fact]
+    public void TapsReachOnlyWhatAButtonIsBoundTo()
+    {
+        Do("tap MainMenu onClickGarageButton", "tap Garage NextVehicle");
+        foreach (string line in new[] { "tap PlayerData AddCoins 100000", "tap PlayerData AddXP 6000",
+            "tap GameManager ChangeState LEVELCOMPLETE", "tap Garage VehiclePurchaseSuccessfull", "tap Garage OnClickChangeColour 5" })
+        {
+            Assert.StartsWith("error:", Player.Do(line));
+        }
+        Assert.Equal(VEHICLESELECTIONMENU, State);
+        Assert.Equal(0, Cash);
+        Assert.Equal(0, Profile.playerStats.currentXP);
+        Assert.True(Car(2).isLocked);
     }
 
     [Fact]
