@@ -8,30 +8,28 @@ using UnityEngine;
 public class TSTrafficLight : MonoBehaviour
 {
     /// <summary>Seconds each lamp stays lit before the other one takes over.</summary>
-    public float lampSeconds = 10f;
+    const float LampSeconds = 10f;
 
     /// <summary>How near the player's car must be for the light to report it.</summary>
-    public float reach = 30f;
-
-    /// <summary>The lit lamp: "Red" or "Green".</summary>
-    public string lamp = "Red";
+    const float Reach = 30f;
 
     /// <summary>Each frame the player is near: (true, lamp); the frame it leaves: (false, lamp).</summary>
     public Action<bool, string> nearPlayer;
 
+    string lamp = "Red";
     float lampTime;
     bool wasNear;
 
     void Update()
     {
         lampTime += Time.deltaTime;
-        if (lampTime >= lampSeconds)
+        if (lampTime >= LampSeconds)
         {
-            lampTime -= lampSeconds;
+            lampTime -= LampSeconds;
             lamp = lamp == "Red" ? "Green" : "Red";
         }
         GameObject player = GameObject.FindGameObjectWithTag("Player");
-        bool near = player != null && Vector3.Distance(player.transform.position, transform.position) <= reach;
+        bool near = player != null && Vector3.Distance(player.transform.position, transform.position) <= Reach;
         if ((near || wasNear) && nearPlayer != null)
         {
             nearPlayer(near, lamp);
