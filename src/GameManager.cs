@@ -292,11 +292,12 @@ public class GameManager : SingeltonBase<GameManager>
     }
 
     /// <summary>
-    /// Gives the running level more seconds on the HUD's clock.
+    /// Gives the running level more seconds on the HUD's clock and revives the car that ran out of time.
     /// </summary>
     public void AddTime(float seconds)
     {
         SingeltonBase<SceneManagerScript>.Instance.hud.fuelTime.AddTime(seconds);
+        SingeltonBase<SceneManagerScript>.Instance.currentVehicle.GetComponent<WheelControllerGenericNew>().Revive();
     }
 
     #endregion

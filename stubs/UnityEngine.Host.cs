@@ -889,11 +889,16 @@ namespace UnityEngine
             return result;
         }
 
-        /// <summary>Delivers a trigger or collision to both objects' active, enabled scripts and their Rigidbody objects'.</summary>
+        /// <summary>Delivers a trigger or collision to both objects' active, enabled scripts and their Rigidbody objects';
+        /// as in Unity, nothing is delivered when either object is inactive.</summary>
         internal static void Contact(GameObject a, GameObject b, string message, bool collision)
         {
             Collider colliderA = RequireCollider(a);
             Collider colliderB = RequireCollider(b);
+            if (!a.activeInHierarchy || !b.activeInHierarchy)
+            {
+                return;
+            }
             Deliver(a, message, collision ? new Collision(colliderB) : (object)colliderB);
             Deliver(b, message, collision ? new Collision(colliderA) : (object)colliderA);
         }

@@ -280,6 +280,7 @@ public class GameplayTests : Play
         Assert.True(RingsManager.isAllRingsCollected);
         Do("trigger CarBody Ring3");
         Assert.False(Shown("Ring3"));
+        Do("trigger CarBody Ring3");
     }
 
     [Fact]
@@ -562,9 +563,8 @@ public class GameplayTests : Play
     {
         PlayerData.Instance.playerStats.currentCash = 1000;
         Career();
-        Do("trigger CarBody ParkingLot_OutOfTime", "wait 2", "tap OutOfTime(Clone) btnFuel25Clicked");
-        Get<WheelControllerGenericNew>("Car(Clone)").Revive();
-        Do("wait " + seconds, "trigger CarBody ParkingLot_Complete", "wait 2");
+        Do("trigger CarBody ParkingLot_OutOfTime", "wait 2", "tap OutOfTime(Clone) btnFuel25Clicked",
+            "wait " + seconds, "trigger CarBody ParkingLot_Complete", "wait 2");
         Assert.Equal(LEVELCOMPLETE, State);
         Assert.Equal(stars, UserPrefs.starsAgainstLevel[0]);
         Assert.Equal(bonus, UserPrefs.timeBonus);
@@ -596,6 +596,11 @@ public class GameplayTests : Play
         Assert.Equal(scene, Application.loadedLevelName);
         Assert.Equal(left, Cash);
         Assert.Equal(state == LEVELOUTOFTIME, Shown("OutOfTime(Clone)"));
+        if (state == GAMEPLAY)
+        {
+            Do("trigger CarBody ParkingLot_Complete", "wait 2");
+            Assert.Equal(LEVELCOMPLETE, State);
+        }
     }
 
     [Theory]
