@@ -11,8 +11,8 @@ public class MenuVehicle
 
 /// <summary>
 /// Garage screen. UserPrefs.currentVehicle is 1-based, so every data and model lookup uses
-/// currentVehicle - 1. currentVehicleIndex is 0-based, and Next/Previous keep it equal to
-/// currentVehicle - 1.
+/// currentVehicle - 1. currentVehicleIndex is 0-based; RefreshStatus sets it to currentVehicle - 1
+/// and Next/Previous keep it equal.
 /// </summary>
 public class VehicleMenuManager : MonoBehaviour
 {
@@ -92,6 +92,7 @@ public class VehicleMenuManager : MonoBehaviour
             vehicleManager = GameObject.FindGameObjectWithTag("VehicleManager").GetComponent<VehicleManager>();
         }
 
+        currentVehicleIndex = UserPrefs.currentVehicle - 1;
         // Rebuilds the highlighted swatches from the current vehicle's saved colour and rim.
         ChangeColour(vehicleManager.vehiclesDataArray[UserPrefs.currentVehicle - 1].upgradesData.currentColor);
         ChangeWheelRim(vehicleManager.vehiclesDataArray[UserPrefs.currentVehicle - 1].upgradesData.currentWheel);
@@ -309,6 +310,7 @@ public class VehicleMenuManager : MonoBehaviour
                     lockedPanel.SetActive(false);
                     break;
                 case true:
+                    lockedButton.SetActive(true);
                     lockedPanel.SetActive(true);
                     priceLabel.text = VehicleManager.Instance.vehiclesDataArray[UserPrefs.currentVehicle - 1].price.ToString();
                     break;
@@ -326,6 +328,7 @@ public class VehicleMenuManager : MonoBehaviour
                         lockedPanel.SetActive(false);
                         break;
                     case true:
+                        lockedButton.SetActive(true);
                         lockedPanel.SetActive(true);
                         priceLabel.text = VehicleManager.Instance.vehiclesDataArray[UserPrefs.currentVehicle - 1].price.ToString();
                         break;
@@ -350,6 +353,7 @@ public class VehicleMenuManager : MonoBehaviour
                         lockedPanel.SetActive(false);
                         break;
                     case true:
+                        lockedButton.SetActive(true);
                         lockedPanel.SetActive(true);
                         priceLabel.text = VehicleManager.Instance.vehiclesDataArray[UserPrefs.currentVehicle - 1].price.ToString();
                         break;
@@ -443,7 +447,8 @@ public class VehicleMenuManager : MonoBehaviour
     public void OnClickRimUpGradeYesButton()
     {
         // Needs selectedWheel set by OnClickChangeRim. On success the price is deducted and the
-        // rim is marked owned and saved; the lock markers, header and popup refresh either way.
+        // rim is marked owned, then applied and saved; the lock markers, header and popup refresh
+        // either way.
         int rimPrice = VehicleManager.Instance.vehiclesDataArray[UserPrefs.currentVehicle - 1].upgradesData.wheelUnlockPrice[selectedWheel];
         if (SingeltonBase<PlayerData>.Instance.playerStats.currentCash >= rimPrice)
         {
@@ -451,12 +456,12 @@ public class VehicleMenuManager : MonoBehaviour
             SingeltonBase<PlayerData>.Instance.SubtractCoins(VehicleManager.Instance.vehiclesDataArray[UserPrefs.currentVehicle - 1].upgradesData.wheelUnlockPrice[selectedWheel]);
 
             VehicleManager.Instance.vehiclesDataArray[UserPrefs.currentVehicle - 1].upgradesData.wheelUnlocked[selectedWheel] = true;
-            VehicleManager.Instance.vehiclesDataArray[UserPrefs.currentVehicle - 1].RefreshStatus();
+            OnClickChangeRim(selectedWheel);
         }
         else
         {
             CoinsNeeded = rimPrice - SingeltonBase<PlayerData>.Instance.playerStats.currentCash;
-            string message = string.Format("You need {0} more coins to unlock. \n Buy more?", CoinsNeeded);
+            Constants.POPUP_MESSAGE = string.Format("You need {0} more coins to unlock. \n Buy more?", CoinsNeeded);
 
             SingeltonBase<GameManager>.Instance.ChangeState(GameManager.GameState.OUTOFCOINSWHEELUPGRADE);
         }

@@ -153,11 +153,12 @@ public class MenuTests : Play
     }
 
     [Theory]
-    [InlineData("PreviousVehicle", 1, 9)]
-    [InlineData("NextVehicle", 9, 1)]
-    [InlineData("NextVehicle", 3, 4)]
-    public void GarageWrapsRoundTheCars(string button, int taps, int car)
+    [InlineData("PreviousVehicle", 1, 9, 1)]
+    [InlineData("NextVehicle", 9, 1, 1)]
+    [InlineData("NextVehicle", 1, 4, 3)]
+    public void GarageWrapsRoundTheCarsFromTheSavedOne(string button, int taps, int car, int saved)
     {
+        UserPrefs.currentVehicle = saved;
         Do("tap MainMenu onClickGarageButton");
         for (int i = 0; i < taps; i++)
         {
@@ -213,17 +214,18 @@ public class MenuTests : Play
 
         Do("tap Garage OnClickWheelRimButton", "tap Garage OnClickChangeRim 1");
         Assert.Equal(1200, Cash);
+        Assert.Equal(1, Car(1).upgradesData.currentWheel);
 
         Restart();
         Assert.Equal(3, Car(1).upgradesData.currentColor);
         Assert.True(Car(1).upgradesData.colorUnlocked[3]);
         Assert.True(Car(1).upgradesData.wheelUnlocked[1]);
+        Assert.Equal(1, Car(1).upgradesData.currentWheel);
         Assert.Equal("TAXI42", Car(1).registrationText);
         Assert.Equal(1f, Car(1).health);
         Assert.Equal(1200, Cash);
 
         Do("tap MainMenu onClickGarageButton", "tap Garage OnClickWheelRimButton", "tap Garage OnClickChangeRim 1");
-        Assert.Equal(1, Car(1).upgradesData.currentWheel);
         Assert.Equal(1200, Cash);
         Assert.Same(VehicleManager.Instance.WheelTextures[1], Get<GarageVehicleScript>("Car1").tires[0].material.mainTexture);
     }
