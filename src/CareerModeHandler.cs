@@ -34,12 +34,10 @@ public class CareerModeHandler : MonoBehaviour
 
 	void RepositionVehicle()
 	{
-		// If no target is set yet, this only picks up the current vehicle and returns. It neither
-		// moves the car nor activates a passenger.
+		// If no target is set yet, the scene's current vehicle is the one moved.
 		if(targetVehcile==null)
 		{
 			targetVehcile=SingeltonBase<SceneManagerScript>.Instance.currentVehicle;
-			return;
 		}
 		     
 		if(UserPrefs.careerModeLevelNumber >= 5)

@@ -41,6 +41,9 @@ public class DropPointTrigger : MonoBehaviour
 	IEnumerator StopCar(Collider collider)
 	{
 		yield return new WaitForSeconds(0.5f);
+		// A second entry within the half second finds the passenger already dropped.
+		if(!gameObject.transform.parent.GetComponentInParent<PassengerHandler>().IsWithPassenger)
+			yield break;
 		transform.GetChild(0).gameObject.SetActive(false);
 		// The Rigidbody sits two levels above the collider. Making it kinematic stops the car in
 		// place.

@@ -128,16 +128,13 @@ public class MissionModeHandler : MonoBehaviour {
 
     private void RepositionVehicle()
     {
-        // If the player is not yet assigned, this call only looks it up and does not move the car.
+        // If the player is not yet assigned, the scene's current vehicle is looked up and moved.
         if (player == null)
         {
             player = SceneManagerScript.Instance.currentVehicle.GetComponent<RCC_CarControllerV3>();
         }
-        else
-        {
-            player.gameObject.transform.position = CarSpawningPosition[currentMission].transform.position;
-            player.gameObject.transform.rotation = CarSpawningPosition[currentMission].transform.rotation;
-        }
+        player.gameObject.transform.position = CarSpawningPosition[currentMission].transform.position;
+        player.gameObject.transform.rotation = CarSpawningPosition[currentMission].transform.rotation;
     }
 
     private void ActivatePassenger()

@@ -16,9 +16,11 @@ public class OutOfTimeEventListner : MonoBehaviour {
 	{
 		SingeltonBase<SubMenusManager>.Instance.DisableHud();
 
-		// Past level 16 the popup hides itself, but the HUD stays disabled and sound stays muted.
+		// Past level 16 the popup hides itself and gives the HUD back, leaving background and sound.
 		if (UserPrefs.currentLevel+1 > 16) {
 			NGUITools.SetActive(this.gameObject, false);
+			SingeltonBase<SubMenusManager>.Instance.EnableHud();
+			return;
 		}
 		SingeltonBase<SubMenusManager>.Instance.EnableBackground();
 		// isAudioDisabled records that this popup muted sound, so only then is it turned back on.

@@ -128,13 +128,12 @@ public class PassengerHandler : MonoBehaviour
                                                      PassengerEndingPosition[PositionIndex]
                                                    });
             }
+            // Only a drop-off starts Wait(), which after 4 seconds spawns the next passenger.
+            StartCoroutine(Wait());
         }
         
 
-        // This runs even if no passenger was aboard, so every call restarts Wait() and, after 4
-        // seconds, spawns the next passenger.
         IsWithPassenger = false;
-        StartCoroutine(Wait());
     }
 
     IEnumerator Wait()

@@ -76,10 +76,6 @@ public class SceneManagerScript : SingeltonBase<SceneManagerScript>
         hud.target = car;
         rccCamera.playerCar = car;
         map.SetPlayerOnMap(currentVehicle.transform);
-
-        // The handlers only move a vehicle they already hold, so they are given it here.
-        CareerMode.targetVehcile = currentVehicle;
-        MissionHandler.player = car;
     }
 
     /// <summary>

@@ -93,7 +93,7 @@ public class GameplayTests : Play
         Assert.False(Shown("PickupPoint0"));
         Assert.NotEmpty(Markers());
 
-        Do(MoveTo("DropPoint0"), "trigger CarBody DropPoint0", "wait 1");
+        Do(MoveTo("DropPoint0"), "trigger CarBody DropPoint0", "trigger CarBody DropPoint0", "wait 1");
         Assert.Equal(TaxiDataTypes.LicenseTypes.Pro, PlayerData.Instance.currentLicense);
         Assert.True(Shown("licenseUpgradedPopup"));
         string screen = Do("wait 2", "show");
@@ -262,6 +262,11 @@ public class GameplayTests : Play
         Do("move Car(Clone) 10 0 20");
         Vector3 marker = Player.Find("PlayerMarker").transform.position;
         Assert.Equal(new Vector3(10f, 977f, 20f), marker);
+
+        Transform start = Player.Find("CareerLevel2").transform, end = Player.Find("DropPoint3").transform;
+        Vector3[] path = SceneManagerScript.Instance.map.GetPath(start, end);
+        Assert.Equal(start.position, path[0]);
+        Assert.Equal(end.position + end.forward * 10f, path[path.Length - 1]);
     }
 
     [Fact]
@@ -372,6 +377,7 @@ public class GameplayTests : Play
     public void MissionCompletesWhenEveryPassengerIsServedWithinItsLimit(int mission, int passengers)
     {
         Mission(mission);
+        Assert.Equal(Player.Find("MissionSpawn" + mission).transform.position, Car.transform.position);
         for (int i = 0; i < passengers; i++)
         {
             Assert.Equal(GAMEPLAY, State);
@@ -601,6 +607,19 @@ public class GameplayTests : Play
             Do("trigger CarBody ParkingLot_Complete", "wait 2");
             Assert.Equal(LEVELCOMPLETE, State);
         }
+    }
+
+    [Fact]
+    public void OutOfTimeOnAnEpisodesLastLevelHidesTheOfferAndGivesTheHudBack()
+    {
+        UserPrefs.currentLevel = 16;
+        Career();
+        Do("trigger CarBody ParkingLot_OutOfTime", "wait 2");
+        Assert.Equal(LEVELOUTOFTIME, State);
+        Assert.False(Shown("OutOfTime(Clone)"));
+        Assert.True(Shown("HUD"));
+        Assert.False(Shown("Background"));
+        Assert.True(UserPrefs.isSound);
     }
 
     [Theory]

@@ -128,14 +128,12 @@ namespace MapPath
                     {
                         for (int j = 0; j < leadsToSignals[i].leadsToSignals.Count; j++)
                         {
-                            if (leadsToSignals[i].leadsToSignals[j].GetInstanceID() != gameObject.GetInstanceID())
+                            if (leadsToSignals[i].leadsToSignals[j].GetInstanceID() == GetInstanceID())
                                 isDoNotAdd = true;
                         }
-                        if (isDoNotAdd)
-                        {
-                            isDoNotAdd = false;
+                        if (!isDoNotAdd)
                             leadsToSignals[i].leadsToSignals.Add(GetComponent<MapSignal>());
-                        }
+                        isDoNotAdd = false;
                     }
                     else
                     {

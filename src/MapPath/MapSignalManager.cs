@@ -106,7 +106,7 @@ namespace MapPath
                 }
                 else
                 {
-                    path = CreatePathPosition(playerPrevSignal.signalIndex, targetNextSignal.signalIndex);
+                    path = CreatePathPosition(playerPrevSignal.signalIndex, targetNextSignal.signalIndex, player, target);
                 }
             }
             else if(playerNextSignal == targetPrevSignal)
@@ -121,7 +121,7 @@ namespace MapPath
                 }
                 else
                 {
-                    path = CreatePathPosition(playerPrevSignal.signalIndex, targetNextSignal.signalIndex);
+                    path = CreatePathPosition(playerPrevSignal.signalIndex, targetNextSignal.signalIndex, player, target);
                 }
             }
             else if(playerPrevSignal == targetNextSignal)
@@ -158,12 +158,12 @@ namespace MapPath
                 }
                 else
                 {
-                    path = CreatePathPosition(playerPrevSignal.signalIndex, targetNextSignal.signalIndex);
+                    path = CreatePathPosition(playerPrevSignal.signalIndex, targetNextSignal.signalIndex, player, target);
                 }
             }
             else
             {
-                path = CreatePathPosition(playerPrevSignal.signalIndex, targetNextSignal.signalIndex);
+                path = CreatePathPosition(playerPrevSignal.signalIndex, targetNextSignal.signalIndex, player, target);
             }
 
             mapRouteMaker.UpdateRoute(path);
@@ -210,7 +210,7 @@ namespace MapPath
                 }
                 else
                 {
-                    path = CreatePathPosition(playerPrevSignal.signalIndex, targetNextSignal.signalIndex);
+                    path = CreatePathPosition(playerPrevSignal.signalIndex, targetNextSignal.signalIndex, _startPosition, _targetPosition);
                 }
             }
             else if (playerNextSignal == targetPrevSignal)
@@ -225,7 +225,7 @@ namespace MapPath
                 }
                 else
                 {
-                    path = CreatePathPosition(playerPrevSignal.signalIndex, targetNextSignal.signalIndex);
+                    path = CreatePathPosition(playerPrevSignal.signalIndex, targetNextSignal.signalIndex, _startPosition, _targetPosition);
                 }
             }
             else if (playerPrevSignal == targetNextSignal)
@@ -260,12 +260,12 @@ namespace MapPath
                 }
                 else
                 {
-                    path = CreatePathPosition(playerPrevSignal.signalIndex, targetNextSignal.signalIndex);
+                    path = CreatePathPosition(playerPrevSignal.signalIndex, targetNextSignal.signalIndex, _startPosition, _targetPosition);
                 }
             }
             else
             {
-                path = CreatePathPosition(playerPrevSignal.signalIndex, targetNextSignal.signalIndex);   
+                path = CreatePathPosition(playerPrevSignal.signalIndex, targetNextSignal.signalIndex, _startPosition, _targetPosition);   
             }
             return path;
         }
@@ -274,16 +274,14 @@ namespace MapPath
         /// Puts start and end points around the junction chain; an empty chain gives just those
         /// two. For signalsPath [C,B,A] the result is start, A, B, C, end.
         /// </summary>
-        Vector3[] CreatePathPosition(int fromSignalIndex,int toSignalIndex)
+        Vector3[] CreatePathPosition(int fromSignalIndex,int toSignalIndex,Transform start,Transform end)
         {
             int[] signalsPath = FindPath(fromSignalIndex, toSignalIndex);
             int length = signalsPath.Length;
 
             Vector3[] path = new Vector3[length + 2];
-            // Searched routes take their ends from the player and target fields set by ShowPath,
-            // not from PathFinding's arguments.
-            path[0] = player.position;
-            path[length + 1] = target.position + (target.forward * CityConstants.busStandDistanceError);
+            path[0] = start.position;
+            path[length + 1] = end.position + (end.forward * CityConstants.busStandDistanceError);
             for (int i = 0; i < length; i++)
             {
                 // signalsPath is stored destination-first, so it is read backward.
