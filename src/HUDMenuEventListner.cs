@@ -62,7 +62,7 @@ public class HUDMenuEventListner : MonoBehaviour
     private bool isTutorialPresent = false;
     private bool isBackDrive = false;
     private bool soundChanged = false;
-    private bool on = false;
+    private bool hazardBlinkOn = false;
     private bool lefton = false;
     private bool righton = false;
     private bool invalidindi = false;
@@ -386,11 +386,11 @@ public class HUDMenuEventListner : MonoBehaviour
 
         // Factor 0 steers from the on-screen wheel and factor 1 steers from the device tilt scaled
         // by gyro sensitivity. Factor 2 leaves steer input to the button handlers.
-        if (UserPrefs.accelerometerFactor == 0)
+        if (UserPrefs.accelerometerFactor == (int)Constants.ACCELEROMETER_STATE.STEER)
         {
             target.steerInput = steeringWheel.GetSteeringWheelInput();
         }
-        else if (UserPrefs.accelerometerFactor == 1)
+        else if (UserPrefs.accelerometerFactor == (int)Constants.ACCELEROMETER_STATE.TILT)
         {
             target.steerInput = Input.acceleration.x * RCC_Settings.instance.gyroSensitivity;
         }
@@ -428,7 +428,7 @@ public class HUDMenuEventListner : MonoBehaviour
         if (target == null)
             return;
         speedLabel.text = ((int)target.speed).ToString();
-        if (UserPrefs.accelerometerFactor == 2)
+        if (UserPrefs.accelerometerFactor == (int)Constants.ACCELEROMETER_STATE.TOUCH)
         {
             // In touch-button mode (factor 2), steering eases toward -1 or 1 by 0.01 per step.
             // When the wheel is on the opposite side of centre, it first moves back by an extra
@@ -459,7 +459,7 @@ public class HUDMenuEventListner : MonoBehaviour
 
         }
 
-        if (UserPrefs.accelerometerFactor == 1)
+        if (UserPrefs.accelerometerFactor == (int)Constants.ACCELEROMETER_STATE.TILT)
         {
             // In tilt mode, any tilt with |x| up to 0.2 (0.4 after doubling) counts as no
             // steering. Beyond that the value is x * 1.5, so x = 0.5 gives 0.75. This value is not
@@ -783,7 +783,7 @@ public class HUDMenuEventListner : MonoBehaviour
     }
 
     /// <summary>
-    /// The label number is 1-based and points at the next label to show. When the next label is the
+    /// The label number is the index of the next label to show. When the next label is the
     /// last one, the next/skip buttons are replaced by close. Once every label has been shown, the
     /// controls are restored and the tutorial closes.
     /// </summary>
@@ -825,9 +825,9 @@ public class HUDMenuEventListner : MonoBehaviour
         yield return new WaitForSeconds(1f);
         if (WheelControllerGenericNew.curStatus.isHazard)
         {
-            on = !on;
-            btnhazardOn.SetActive(on);
-            btnhazardOff.SetActive(!on);
+            hazardBlinkOn = !hazardBlinkOn;
+            btnhazardOn.SetActive(hazardBlinkOn);
+            btnhazardOff.SetActive(!hazardBlinkOn);
             StartCoroutine(hazardson());
         }
     }
@@ -893,7 +893,7 @@ public class HUDMenuEventListner : MonoBehaviour
     IEnumerator signal_Tutorial()
     {
         yield return new WaitForSeconds(1f);
-        msg = string.Format("Traffic Signal ahead!");
+        msg = "Traffic Signal ahead!";
     }
 
     private void updateLabelAlpha(float alpha)
@@ -971,7 +971,7 @@ public class HUDMenuEventListner : MonoBehaviour
         {
             RCC_Settings.Instance.useAccelerometerForSteering = false;
             RCC_Settings.Instance.useSteeringWheelForSteering = false;
-            if (UserPrefs.accelerometerFactor == 1)
+            if (UserPrefs.accelerometerFactor == (int)Constants.ACCELEROMETER_STATE.TILT)
             {
                 if (SingeltonBase<PlayerData>.Instance.transmission == TaxiDataTypes.TransmissionValue.Manual)
                 {
@@ -987,7 +987,7 @@ public class HUDMenuEventListner : MonoBehaviour
                 touchControls.SetActive(false);
                 steerControls.SetActive(false);
             }
-            else if (UserPrefs.accelerometerFactor == 2)
+            else if (UserPrefs.accelerometerFactor == (int)Constants.ACCELEROMETER_STATE.TOUCH)
             {
                 touchControls.SetActive(true);
                 titlControls.SetActive(false);
@@ -1003,7 +1003,7 @@ public class HUDMenuEventListner : MonoBehaviour
 
             }
 
-            else if (UserPrefs.accelerometerFactor == 0)
+            else if (UserPrefs.accelerometerFactor == (int)Constants.ACCELEROMETER_STATE.STEER)
             {
                 RCC_Settings.Instance.useSteeringWheelForSteering = true;
                 if (SingeltonBase<PlayerData>.Instance.transmission == TaxiDataTypes.TransmissionValue.Manual)
