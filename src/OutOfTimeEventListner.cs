@@ -17,7 +17,7 @@ public class OutOfTimeEventListner : MonoBehaviour {
 		SingeltonBase<SubMenusManager>.Instance.DisableHud();
 
 		// Past level 16 the popup hides itself and gives the HUD back, leaving background and sound.
-		if (UserPrefs.currentLevel+1 > 16) {
+		if (UserPrefs.currentLevel+1 > UserPrefs.LevelsPerEpisode) {
 			NGUITools.SetActive(this.gameObject, false);
 			SingeltonBase<SubMenusManager>.Instance.EnableHud();
 			return;

@@ -47,7 +47,7 @@ public class SkipLevelMenuListenerNew : MonoBehaviour {
 		UserPrefs.unlockLevelsArrays[UserPrefs.currentEpisode-1]++;
 		// Each episode has 16 levels; skipping level 16 resets the counter to 1 and unlocks the
 		// next episode if there is one.
-		if(UserPrefs.unlockLevelsArrays[UserPrefs.currentEpisode-1]>16)
+		if(UserPrefs.unlockLevelsArrays[UserPrefs.currentEpisode-1]>UserPrefs.LevelsPerEpisode)
 		{
 			UserPrefs.unlockLevelsArrays[UserPrefs.currentEpisode-1] = 1;
 			if(UserPrefs.currentEpisode<UserPrefs.episodeUnlockArray.Length)
@@ -88,7 +88,7 @@ public class SkipLevelMenuListenerNew : MonoBehaviour {
 		
 		// Past level 16 this opens the episode unlock, or goes to the menu scene after the last
 		// episode.
-		if(UserPrefs.currentLevel+1>16)
+		if(UserPrefs.currentLevel+1>UserPrefs.LevelsPerEpisode)
 		{
 			if(UserPrefs.currentEpisode < UserPrefs.unlockLevelsArrays.Length)
 			{

@@ -9,7 +9,7 @@ using PlayerPrefs = PreviewLabs.PlayerPrefs;
 public static class UserPrefs
 {
     private const int EpisodeCount = 3;
-    private const int LevelsPerEpisode = 16;
+    public const int LevelsPerEpisode = 16;
     private const int SpecialPackageCount = 5;
 
     #region Saved settings and progress

@@ -191,7 +191,7 @@ public class WheelControllerGenericNew : MonoBehaviour
     // episode.
     if(UserPrefs.currentLevel==UserPrefs.unlockLevelsArrays[UserPrefs.currentEpisode-1])
 		{
-			if(UserPrefs.unlockLevelsArrays[UserPrefs.currentEpisode-1]+1<=16)
+			if(UserPrefs.unlockLevelsArrays[UserPrefs.currentEpisode-1]+1<=UserPrefs.LevelsPerEpisode)
 			{
 				UserPrefs.unlockLevelsArrays[UserPrefs.currentEpisode-1]+=1;  
 			}

@@ -612,7 +612,7 @@ public class GameplayTests : Play
     [Fact]
     public void OutOfTimeOnAnEpisodesLastLevelHidesTheOfferAndGivesTheHudBack()
     {
-        UserPrefs.currentLevel = 16;
+        UserPrefs.currentLevel = UserPrefs.LevelsPerEpisode;
         Career();
         Do("trigger CarBody ParkingLot_OutOfTime", "wait 2");
         Assert.Equal(LEVELOUTOFTIME, State);
