@@ -82,13 +82,13 @@ namespace MapPath
                 distanceToNextWaypoint = Vector3.Distance(newPositions[currentWaypointIndex], newPositions[currentWaypointIndex - 1]);
 
                 //Ray between last waypoint to new
-                Ray v = new Ray(newPositions[currentWaypointIndex - 1], newPositions[currentWaypointIndex] - newPositions[currentWaypointIndex - 1]);
+                Ray segmentRay = new Ray(newPositions[currentWaypointIndex - 1], newPositions[currentWaypointIndex] - newPositions[currentWaypointIndex - 1]);
                 // Leftover distance carries into the next segment so the spacing stays even across
                 // waypoints. Example: with a 50-unit segment and a spacing of 20, markers go at 0,
                 // 20 and 40; 60 - 50 leaves 10, so the next segment starts at 10.
                 while (currentDistanceSinceLastMarkerPlacement < distanceToNextWaypoint)
                 {
-                    routePositions.Add(v.GetPoint(currentDistanceSinceLastMarkerPlacement));
+                    routePositions.Add(segmentRay.GetPoint(currentDistanceSinceLastMarkerPlacement));
                     currentDistanceSinceLastMarkerPlacement += CityConstants.distanceBetween2Markers;
                 }
 

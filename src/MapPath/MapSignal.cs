@@ -63,37 +63,37 @@ namespace MapPath
 
         /// <summary>
         /// Depth-limited search that fills slots from the back, putting this junction at
-        /// allowedHops-1. A 3-slot hit A→B→C therefore reads [C,B,A]. Neighbours already in oldPath
+        /// allowedHops-1. A 3-slot hit A→B→C therefore reads [C,B,A]. Neighbours already in path
         /// are skipped to avoid loops.
         /// </summary>
-        public bool FindPath(int toSignalIndex, int allowedHops, ref int[] oldPath)
+        public bool FindPath(int toSignalIndex, int allowedHops, ref int[] path)
         {
             allowedHops--;
             if (allowedHops < 0)
                 return false;
-            oldPath[allowedHops] = signalIndex;
+            path[allowedHops] = signalIndex;
             if (signalIndex == toSignalIndex)
                 return true;
-            bool reAllocate = false;
+            bool alreadyInPath = false;
            
             for (int i = 0; i < leadsToSignals.Count; i++)
             {
-                reAllocate = false;
-                for (int j = 0; j < oldPath.Length; j++)
+                alreadyInPath = false;
+                for (int j = 0; j < path.Length; j++)
                 {
-                    if (oldPath[j] == leadsToSignals[i].signalIndex)
-                        reAllocate = true;
+                    if (path[j] == leadsToSignals[i].signalIndex)
+                        alreadyInPath = true;
                 }
-                if (!reAllocate)
+                if (!alreadyInPath)
                 {
-                    if (leadsToSignals[i].FindPath(toSignalIndex, allowedHops, ref oldPath))
+                    if (leadsToSignals[i].FindPath(toSignalIndex, allowedHops, ref path))
                         return true;
                     else
                         for (int deleteIndex = 0; deleteIndex < allowedHops; deleteIndex++)
                         {
                             // After a failed branch, the deeper slots go back to -1 so the next
                             // branch's visited check ignores them.
-                            oldPath[deleteIndex] = -1;
+                            path[deleteIndex] = -1;
                         }
                 }
                     

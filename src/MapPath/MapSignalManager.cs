@@ -73,9 +73,9 @@ namespace MapPath
                 distance = allSignals[i].GetDistanceFromRoads(targetPos, targetDir, distance);
             }
 
-            // targetNextSignal is the road end that target.right points away from.
-            MapSignal targetNextSignal = tempPrevMapSignal;
-            MapSignal targetPrevSignal = tempNextMapSignal;
+            // targetPrevSignal is the road end that target.right points away from.
+            MapSignal targetPrevSignal = tempPrevMapSignal;
+            MapSignal targetNextSignal = tempNextMapSignal;
             
             distance = 50f;
             Vector2 playerPosition = new Vector2(player.position.x, player.position.z);
@@ -85,16 +85,16 @@ namespace MapPath
                 distance = allSignals[i].GetDistanceFromRoads(playerPosition, playerDir, distance);
             }
 
-            // playerPrevSignal is the junction the player is heading toward, and any search starts
+            // playerNextSignal is the junction the player is heading toward, and any search starts
             // there.
-            MapSignal playerNextSignal = tempPrevMapSignal;
-            MapSignal playerPrevSignal = tempNextMapSignal;
+            MapSignal playerPrevSignal = tempPrevMapSignal;
+            MapSignal playerNextSignal = tempNextMapSignal;
             Vector3[] path = new Vector3[0];
             // If both lie on the same road, in either direction, the route is a straight two-point
             // line.
-            if (playerNextSignal == targetNextSignal)
+            if (playerPrevSignal == targetPrevSignal)
             {
-                if (playerPrevSignal == targetPrevSignal)
+                if (playerNextSignal == targetNextSignal)
                 {
                     // The end point is moved along target.forward by
                     // CityConstants.busStandDistanceError.
@@ -106,12 +106,12 @@ namespace MapPath
                 }
                 else
                 {
-                    path = CreatePathPosition(playerPrevSignal.signalIndex, targetNextSignal.signalIndex, player, target);
+                    path = CreatePathPosition(playerNextSignal.signalIndex, targetPrevSignal.signalIndex, player, target);
                 }
             }
-            else if(playerNextSignal == targetPrevSignal)
+            else if(playerPrevSignal == targetNextSignal)
             {
-                if(playerPrevSignal == targetNextSignal)
+                if(playerNextSignal == targetPrevSignal)
                 {
                     path = new Vector3[2]
                    {
@@ -121,12 +121,12 @@ namespace MapPath
                 }
                 else
                 {
-                    path = CreatePathPosition(playerPrevSignal.signalIndex, targetNextSignal.signalIndex, player, target);
+                    path = CreatePathPosition(playerNextSignal.signalIndex, targetPrevSignal.signalIndex, player, target);
                 }
             }
-            else if(playerPrevSignal == targetNextSignal)
+            else if(playerNextSignal == targetPrevSignal)
             {
-                if(playerNextSignal == targetPrevSignal)
+                if(playerPrevSignal == targetNextSignal)
                 {
                     path = new Vector3[2]
                   {
@@ -141,14 +141,14 @@ namespace MapPath
                     path = new Vector3[3]
                 {
                     player.position,
-                    playerPrevSignal.transform.position,
+                    playerNextSignal.transform.position,
                     target.position + (target.forward * CityConstants.busStandDistanceError)
                 };
                 }
             }
-            else if(playerPrevSignal == targetPrevSignal)
+            else if(playerNextSignal == targetNextSignal)
             {
-                if(playerNextSignal == targetNextSignal)
+                if(playerPrevSignal == targetPrevSignal)
                     {
                     path = new Vector3[2]
                    {
@@ -158,12 +158,12 @@ namespace MapPath
                 }
                 else
                 {
-                    path = CreatePathPosition(playerPrevSignal.signalIndex, targetNextSignal.signalIndex, player, target);
+                    path = CreatePathPosition(playerNextSignal.signalIndex, targetPrevSignal.signalIndex, player, target);
                 }
             }
             else
             {
-                path = CreatePathPosition(playerPrevSignal.signalIndex, targetNextSignal.signalIndex, player, target);
+                path = CreatePathPosition(playerNextSignal.signalIndex, targetPrevSignal.signalIndex, player, target);
             }
 
             mapRouteMaker.UpdateRoute(path);
@@ -183,8 +183,8 @@ namespace MapPath
                 distance = allSignals[i].GetDistanceFromRoads(targetPos, targetDir, distance);
             }
 
-            MapSignal targetNextSignal = tempPrevMapSignal;
-            MapSignal targetPrevSignal = tempNextMapSignal;
+            MapSignal targetPrevSignal = tempPrevMapSignal;
+            MapSignal targetNextSignal = tempNextMapSignal;
 
             distance = 50f;
             Vector2 playerPosition = new Vector2(_startPosition.position.x, _startPosition.position.z);
@@ -194,13 +194,13 @@ namespace MapPath
                 distance = allSignals[i].GetDistanceFromRoads(playerPosition, playerDir, distance);
             }
 
-            MapSignal playerNextSignal = tempPrevMapSignal;
-            MapSignal playerPrevSignal = tempNextMapSignal;
+            MapSignal playerPrevSignal = tempPrevMapSignal;
+            MapSignal playerNextSignal = tempNextMapSignal;
             Vector3[] path = new Vector3[0];
             Quaternion[] rotations = new Quaternion[0];
-            if (playerNextSignal == targetNextSignal)
+            if (playerPrevSignal == targetPrevSignal)
             {
-                if (playerPrevSignal == targetPrevSignal)
+                if (playerNextSignal == targetNextSignal)
                 {
                     path = new Vector3[2]
                     {
@@ -210,12 +210,12 @@ namespace MapPath
                 }
                 else
                 {
-                    path = CreatePathPosition(playerPrevSignal.signalIndex, targetNextSignal.signalIndex, _startPosition, _targetPosition);
+                    path = CreatePathPosition(playerNextSignal.signalIndex, targetPrevSignal.signalIndex, _startPosition, _targetPosition);
                 }
             }
-            else if (playerNextSignal == targetPrevSignal)
+            else if (playerPrevSignal == targetNextSignal)
             {
-                if (playerPrevSignal == targetNextSignal)
+                if (playerNextSignal == targetPrevSignal)
                 {
                     path = new Vector3[2]
                    {
@@ -225,12 +225,12 @@ namespace MapPath
                 }
                 else
                 {
-                    path = CreatePathPosition(playerPrevSignal.signalIndex, targetNextSignal.signalIndex, _startPosition, _targetPosition);
+                    path = CreatePathPosition(playerNextSignal.signalIndex, targetPrevSignal.signalIndex, _startPosition, _targetPosition);
                 }
             }
-            else if (playerPrevSignal == targetNextSignal)
+            else if (playerNextSignal == targetPrevSignal)
             {
-                if (playerNextSignal == targetPrevSignal)
+                if (playerPrevSignal == targetNextSignal)
                 {
                     path = new Vector3[2]
                   {
@@ -243,14 +243,14 @@ namespace MapPath
                     path = new Vector3[3]
                 {
                    _startPosition.position,
-                    playerPrevSignal.transform.position,
+                    playerNextSignal.transform.position,
                    _targetPosition.position + (_targetPosition.forward * CityConstants.busStandDistanceError)
                 };
                 }
             }
-            else if (playerPrevSignal == targetPrevSignal)
+            else if (playerNextSignal == targetNextSignal)
             {
-                if (playerNextSignal == targetNextSignal)
+                if (playerPrevSignal == targetPrevSignal)
                 {
                     path = new Vector3[2]
                    {
@@ -260,12 +260,12 @@ namespace MapPath
                 }
                 else
                 {
-                    path = CreatePathPosition(playerPrevSignal.signalIndex, targetNextSignal.signalIndex, _startPosition, _targetPosition);
+                    path = CreatePathPosition(playerNextSignal.signalIndex, targetPrevSignal.signalIndex, _startPosition, _targetPosition);
                 }
             }
             else
             {
-                path = CreatePathPosition(playerPrevSignal.signalIndex, targetNextSignal.signalIndex, _startPosition, _targetPosition);   
+                path = CreatePathPosition(playerNextSignal.signalIndex, targetPrevSignal.signalIndex, _startPosition, _targetPosition);   
             }
             return path;
         }
@@ -303,8 +303,7 @@ namespace MapPath
                     newPath[j] = -1;
                 }
 
-                bool pathFound = allSignals[fromSignalIndex].FindPath(toSignalIndex, i, ref newPath);
-                if (pathFound)
+                if (allSignals[fromSignalIndex].FindPath(toSignalIndex, i, ref newPath))
                     return newPath;
             }
             return new int[0];
