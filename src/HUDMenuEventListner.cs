@@ -1231,12 +1231,12 @@ public class HUDMenuEventListner : MonoBehaviour
     public void IllegalCrossing()
     {
         redLightViolation.SetActive(true);
-        StartCoroutine(wait());
+        StartCoroutine(HideRedLightViolation());
         SingeltonBase<SoundManager>.Instance.PlaySignalViolationSound();
 
     }
 
-    IEnumerator wait()
+    IEnumerator HideRedLightViolation()
     {
         redLightViolation.GetComponent<TweenPosition>().enabled = true;
         yield return new WaitForSeconds(5.0f);
@@ -1581,9 +1581,9 @@ public class HUDMenuEventListner : MonoBehaviour
         DialogueBox.SetActive(true);
         DialogueBox.GetComponent<TweenPosition>().ResetToBeginning();
         DialogueBox.GetComponent<TweenPosition>().enabled = true;
-        StartCoroutine(DialogueWait1());
+        StartCoroutine(HidePassengerDialogue());
     }
-    IEnumerator DialogueWait1()
+    IEnumerator HidePassengerDialogue()
     {
         yield return new WaitForSeconds(3f);
         DialogueBox.SetActive(false);
@@ -1594,9 +1594,9 @@ public class HUDMenuEventListner : MonoBehaviour
         DialogueBoxText.text = "Ofcourse! ";
         DialogueBoxImage.sprite = DriverImage.sprite;
         DialogueBox.SetActive(true);
-        StartCoroutine(DialogueWait2());
+        StartCoroutine(HideDriverDialogue());
     }
-    IEnumerator DialogueWait2()
+    IEnumerator HideDriverDialogue()
     {
         yield return new WaitForSeconds(3f);
         DialogueBox.SetActive(false);

@@ -128,7 +128,7 @@ public class PassengerHandler : MonoBehaviour
                                                      PassengerEndingPosition[PositionIndex]
                                                    });
             }
-            // Only a drop-off starts Wait(), which after 4 seconds spawns the next passenger.
+            // Wait() starts only when a passenger is dropped; after 4 seconds it spawns the next passenger.
             StartCoroutine(Wait());
         }
         
@@ -254,7 +254,7 @@ public class PassengerHandler : MonoBehaviour
             {
                 if(MissionManager.Instance.Missions[MissionManager.Instance.currentMission].currentMissionType == MissionManager.missionType.CASHSPREE)
                 {
-                    // In a cash-spree mission each delivery costs 100 instead of paying out.
+                    // In a cash-spree mission each delivery counts 100 toward the mission's cash target.
                     SceneManagerScript.Instance.MissionHandler.deductCash(100);
                 }
             }

@@ -29,7 +29,7 @@ public class PersonController : MonoBehaviour
     public bool IsMale;
     bool isStoppingTaxi;
 
-    float move = 1f;
+    float walkSpeed = 1f;
     Animator PersonAnimator;
     // Use this for initialization
     void Start()
@@ -62,7 +62,7 @@ public class PersonController : MonoBehaviour
                 {
                     PersonAnimator.SetBool("StartWalking", true);
                     transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(CurrentPath.transform.position - transform.position), 3f * Time.deltaTime);
-                    transform.position += transform.forward * move * Time.deltaTime;
+                    transform.position += transform.forward * walkSpeed * Time.deltaTime;
 
                     // The waypoint counts as reached within 0.5 units; the walk-out case uses 1
                     // unit.
@@ -97,7 +97,7 @@ public class PersonController : MonoBehaviour
                 {
                     PersonAnimator.SetBool("StartWalking", true);
                     transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(CurrentPath.transform.position - transform.position), 3f * Time.deltaTime);
-                    transform.position += transform.forward * move * Time.deltaTime;
+                    transform.position += transform.forward * walkSpeed * Time.deltaTime;
 
                     if (Vector3.Distance(CurrentPath.transform.position, transform.position) < 1f)
                     {
@@ -150,8 +150,6 @@ public class PersonController : MonoBehaviour
 
     public IEnumerator Sit()
     {
-        float z = 0;
-        float y = -0.466f;
         yield return new WaitForSeconds(1f);
         yield return new WaitForSeconds(1f);
         // A Lerp t above 1 is clamped, so this snaps straight to the sitting position.
@@ -175,10 +173,10 @@ public class PersonController : MonoBehaviour
         PersonAnimator.SetBool("Sitting", false);
         Path = path;
         CurrentPath = path[index];
-        StartCoroutine(Wait1());
+        StartCoroutine(StepOutOfCar());
     }
 
-    IEnumerator Wait1()
+    IEnumerator StepOutOfCar()
     {
         // The delays match the door and stand-up animations before the person is moved beside the
         // car.

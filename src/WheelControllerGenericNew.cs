@@ -109,14 +109,14 @@ public class WheelControllerGenericNew : MonoBehaviour
 	{
 		if(SingeltonBase<GameManager>.Instance.GetCurrentGameState()==GameManager.GameState.GAMEPLAY && hud)
 		{
-			string name;
+			string triggerName;
 
-			name=collisionInfo.gameObject.name;
+			triggerName=collisionInfo.gameObject.name;
 			// Trigger names look like "ParkingLot_<Result>". The part after the first underscore
 			// picks the outcome, and unknown results do nothing.
-			if(name.Contains("ParkingLot_"))
+			if(triggerName.Contains("ParkingLot_"))
 			{
-				string[] nameSplit = name.Split(new char[] {'_'});
+				string[] nameSplit = triggerName.Split(new char[] {'_'});
 				switch(nameSplit[1])
 				{
 				case "Complete": Debug.LogError("Complete");
@@ -214,13 +214,13 @@ public class WheelControllerGenericNew : MonoBehaviour
 
     // Lower is better. It is the hit percentage plus the time-used percentage, each rounded up.
     // Example: 5 of 20 hits = 25, plus 30 of 120 s = 25, totals 50, which gives 2 stars.
-    int stars = Mathf.CeilToInt(((float)NumberOfHits/(float)NumberOfHitsAllowed) * 100) + Mathf.CeilToInt((hud.time/Constants.timePerLevel[UserPrefs.currentEpisode-1,UserPrefs.currentLevel-1]) * 100);
+    int score = Mathf.CeilToInt(((float)NumberOfHits/NumberOfHitsAllowed) * 100) + Mathf.CeilToInt((hud.time/Constants.timePerLevel[UserPrefs.currentEpisode-1,UserPrefs.currentLevel-1]) * 100);
 
-    if(stars > 0 && stars <= 35)
+    if(score > 0 && score <= 35)
     {
       UserPrefs.starsAgainstLevel[UserPrefs.currentLevel-1] = 3;
     }
-    else if(stars > 30 && stars <= 65)
+    else if(score > 30 && score <= 65)
     {
       UserPrefs.starsAgainstLevel[UserPrefs.currentLevel-1] = 2;
     }
@@ -264,7 +264,7 @@ public class WheelControllerGenericNew : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Blinks the car three times at 0.2 s steps, about 1.2 s in all, then turns physics back on.
+	/// Blinks the car three times at 0.2 s steps, about 1 s in all, then turns physics back on.
 	/// </summary>
 	IEnumerator RespawnEffect()
 	{
