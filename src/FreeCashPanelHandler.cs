@@ -56,7 +56,7 @@ public class FreeCashPanelHandler : MonoBehaviour {
 	public void twitterReward(){
 		if (!SingeltonBase<PlayerData>.Instance.isTwitterRewarded) {
 			SingeltonBase<GAManager>.Instance.LogDesignEvent ("FreeCash:Twitter");
-			// The flag is set before the store page opens and coins are added, so each reward is
+			// The flag is set before the page opens and coins are added, so each reward is
 			// paid only once; later taps just refresh the panel.
 			SingeltonBase<PlayerData>.Instance.isTwitterRewarded = true;
 			Application.OpenURL ("https://twitter.com/example_studio");

@@ -45,7 +45,7 @@ public class MainMenuEventListenerUGUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Click sound, design event, then the switch; the header is refreshed in any state.
+    /// Design event, click sound, then the switch; the header is refreshed in any state.
     /// </summary>
     void OpenMenu(GameManager.GameState state, string eventName)
     {

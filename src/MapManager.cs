@@ -20,7 +20,6 @@ public class MapManager : MonoBehaviour
         if (player != null)
             canFollow = true;
     }
-    // Update is called once per frame
     void LateUpdate()
     {
         // LateUpdate runs after the car has moved this frame. The marker keeps its own height and

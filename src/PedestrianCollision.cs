@@ -18,9 +18,9 @@ public class PedestrianCollision : MonoBehaviour {
 		
 	}
 
-    public void OnCollisionEnter(Collision collider)
+    public void OnCollisionEnter(Collision collision)
     {
-        if(collider.gameObject.CompareTag("Player"))
+        if(collision.gameObject.CompareTag("Player"))
         {
             // The first child must be the inactive ragdoll; it is unparented before this object is
             // deactivated so it stays visible.

@@ -29,8 +29,7 @@ public class PictureCapture : MonoBehaviour
     public void StartCamera()
     {
         webCamTexture = new WebCamTexture();
-        Renderer r = GetComponent<Renderer>();
-        r.material.mainTexture = webCamTexture;
+        GetComponent<Renderer>().material.mainTexture = webCamTexture;
         baseRotation = transform.rotation;
         webCamTexture.Play();
     }

@@ -64,12 +64,12 @@ public class RateUsLocalize : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// num must not exceed stars.Length. The store opens half a second later so the filled stars
+	/// count must not exceed stars.Length. The store opens half a second later so the filled stars
 	/// can be seen first.
 	/// </summary>
-	void fillStars(int num)
+	void fillStars(int count)
 	{
-		for(int i=0;i < num;i++)
+		for(int i=0;i < count;i++)
 			stars[i].GetComponentInChildren<UISprite>().spriteName = "star1-fill-rate";
 		Invoke("RateUs",0.5f);
 	}

@@ -55,9 +55,9 @@ public class RingsManager : MonoBehaviour
 
 	void InitiateTrafficCar()
 	{
-		GameObject HUD=GameObject.FindGameObjectWithTag("TrafficCarPosition");
+		GameObject trafficCarPosition=GameObject.FindGameObjectWithTag("TrafficCarPosition");
 
-		if(HUD)
+		if(trafficCarPosition)
 		{
 			// Even vehicle numbers get ShellyPath, except on level 9. Odd numbers always get
 			// Mercedes_Benz.
@@ -75,8 +75,8 @@ public class RingsManager : MonoBehaviour
 
 			// The hard-coded spawn point is replaced by the marker's pose. Nothing spawns if no
 			// marker is tagged.
-			newVehicle.gameObject.transform.position=HUD.transform.position;
-			newVehicle.gameObject.transform.rotation=HUD.transform.rotation;
+			newVehicle.gameObject.transform.position=trafficCarPosition.transform.position;
+			newVehicle.gameObject.transform.rotation=trafficCarPosition.transform.rotation;
 		}
 	}
 

@@ -10,7 +10,7 @@ namespace Prime31
 
 		// Use this for initialization
 		void Start () {
-			tweetTxt.value = string.Format ("{0}", "http://share.example/taxigame");
+			tweetTxt.value = "http://share.example/taxigame";
 				
 		}
 		
