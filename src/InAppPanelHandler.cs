@@ -163,15 +163,15 @@ public class InAppPanelHandler : MonoBehaviour {
     /// 1 highlights buy cash, 2 special offers and 3 free rewards; any other value falls back to
     /// buy cash.
     /// </summary>
-    private void setPanelsButtonStatus(int x) {
+    private void setPanelsButtonStatus(int tab) {
         // Clearing all three first leaves exactly one tab showing its On sprite.
         turnOffAllButtons();
 
-        if (x == 1) {
+        if (tab == 1) {
             buyCashButton.sprite = buyCashOn;
-        } else if (x == 2) {
+        } else if (tab == 2) {
             specialOffersButton.sprite = specialOffersOn;
-        } else if (x == 3) {
+        } else if (tab == 3) {
             freeCashButton.sprite = freeCashOn;
         } else {
             buyCashButton.sprite = buyCashOn;

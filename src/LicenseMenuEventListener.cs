@@ -121,7 +121,7 @@ public class LicenseMenuEventListener : MonoBehaviour
         {
             // Avatar index 5 is the player's selfie; every other index is a stock sprite from
             // AvatarImages.
-            if (SingeltonBase<PlayerData>.Instance.currentAvatar != 5)
+            if (SingeltonBase<PlayerData>.Instance.currentAvatar != (int)TaxiDataTypes.CharacterAvatars.Player)
             {
                 if (SingeltonBase<PlayerData>.Instance.isAvatarInverted)
                     playerImage[i].gameObject.transform.rotation *= Quaternion.Euler(180, -180, 0);
@@ -141,7 +141,7 @@ public class LicenseMenuEventListener : MonoBehaviour
                 // target.
                 if (SingeltonBase<PlayerData>.Instance.isPicInverted)
                 {
-                    if (!SingeltonBase<PlayerData>.Instance.isAvatarInverted)//if whole duck is not inverted currently
+                    if (!SingeltonBase<PlayerData>.Instance.isAvatarInverted)//if the images are not flipped currently
                     {
                         playerImage[i].gameObject.transform.rotation *= Quaternion.Euler(180, -180, 0);
                     }
@@ -158,7 +158,7 @@ public class LicenseMenuEventListener : MonoBehaviour
 
         // After all nine images are rotated, the flag is brought in line with what was applied.
         // Doing this inside the loop would stop the later images from being rotated.
-        if (SingeltonBase<PlayerData>.Instance.currentAvatar != 5)
+        if (SingeltonBase<PlayerData>.Instance.currentAvatar != (int)TaxiDataTypes.CharacterAvatars.Player)
         {
             if (SingeltonBase<PlayerData>.Instance.isAvatarInverted)
             {

@@ -167,7 +167,7 @@ public class MenuHandler : SingeltonBase<MenuHandler>
                 {
                     vehicleMenuEventListner.playSlideOutAnimation();
                     // Leaving the garage turns its camera off and fades the background back in;
-                    // the garage's other branches use the same order.
+                    // the garage's other branches, except LOADING, use the same order.
                     if (garage.garageCam.gameObject)
                     {
                         garage.garageCam.gameObject.SetActive(false);

@@ -7,8 +7,8 @@ using PreviewLabs;
 using PlayerPrefs = PreviewLabs.PlayerPrefs;
 
 /// <summary>
-/// Persistent player profile: settings, cash, XP, licence and selfie. Every change is written
-/// straight to PlayerPrefs.
+/// Persistent player profile: settings, cash, XP, licence and selfie. Changes are written
+/// straight to PlayerPrefs, except the distance, which the next RefreshStatus saves.
 /// </summary>
 public class PlayerData : SingeltonBase<PlayerData>
 {
@@ -304,8 +304,8 @@ public class PlayerData : SingeltonBase<PlayerData>
 
     void SetQuality()
     {
-        // Devices with more than 3000 MB of memory are forced to High, ignoring any lower stored
-        // setting, since Load runs later.
+        // Devices with more than 3000 MB of memory default to High. Load runs later and reads a
+        // stored setting over it, so High stays only when none has been saved.
         if (SystemInfo.systemMemorySize > 3000)
             graphicsQuality = TaxiDataTypes.GraphicsQualityValue.High;
 
