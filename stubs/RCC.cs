@@ -99,7 +99,7 @@ public class RCC_CarControllerV3 : MonoBehaviour
             velocity = Mathf.Clamp(velocity, -ReverseTopSpeed, TopSpeed);
 
             float steerAngle = Mathf.Clamp(steerInput, -1f, 1f) * MaxSteerAngle;
-            float yaw = velocity / WheelBase * (float)Math.Tan(steerAngle * Math.PI / 180.0) * (float)(180.0 / Math.PI);
+            float yaw = velocity / WheelBase * (float)Math.Tan(steerAngle * Math.PI / 180.0) * Mathf.Rad2Deg;
             transform.rotation = transform.rotation * Quaternion.Euler(0f, yaw * dt, 0f);
             transform.position += transform.forward * (velocity * dt);
         }

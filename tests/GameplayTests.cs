@@ -6,7 +6,7 @@ using Xunit;
 using static GameManager.GameState;
 
 /// <summary>
-/// The gameplay jobs, each from the start through the menu and the game with typed lines, then
+/// What a player does in the game, each from the start through the menu and the game with typed lines, then
 /// the rules they rest on. Spawn points and passengers are picked at random, so every check
 /// holds for any pick.
 /// </summary>

@@ -6,7 +6,7 @@ using Xunit;
 using static GameManager.GameState;
 using static TaxiDataTypes.LicenseTypes;
 
-/// <summary>The menu jobs, played through the menu scene with typed lines, and the rules they rest on.</summary>
+/// <summary>What a player does in the menus, played through the menu scene with typed lines, and the rules it rests on.</summary>
 public class MenuTests : Play
 {
     static PlayerData Profile
@@ -153,8 +153,8 @@ public class MenuTests : Play
     }
 
     [Theory]
-    [InlineData("PreviousVehicle", 1, 9, 1)]
-    [InlineData("NextVehicle", 9, 1, 1)]
+    [InlineData("PreviousVehicle", 1, MenuScene.CarCount, 1)]
+    [InlineData("NextVehicle", MenuScene.CarCount, 1, 1)]
     [InlineData("NextVehicle", 1, 4, 3)]
     public void GarageWrapsRoundTheCarsFromTheSavedOne(string button, int taps, int car, int saved)
     {
